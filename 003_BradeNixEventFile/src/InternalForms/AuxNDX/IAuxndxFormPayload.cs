@@ -1,0 +1,26 @@
+using System;
+using BradeNix.EventFile.EnumTypes;
+
+namespace BradeNix.EventFile.InternalForms.AuxNDX
+{
+    ///<summary>
+    /// This interface should be used by all creators of Audio Data.
+    /// It contains a small amount of information that should pertain to all audio data regardless of the source. 
+    /// Each implementing class should contain logic to populate the raw byte array data returned via getRawData(), which
+    /// should be only called on EventFile.save(). 
+    ///FormVersion Defined By: 'None'
+    /// </summary>
+    public interface IAuxndxFormPayload
+    {
+            ///UInt32: 4 byte integer, this is a frame sequence number and uniquely identifies each IAuxNDX payload.
+            uint FrameNumber { get; }
+            ///UInt32: 4 byte integer, this is the size of the audio frame.
+            uint FrameSize { get; }
+            ///Int32: 4 byte integer, this is used by the internal deserialization logic to decide which object should be deserialized.
+            int PayloadVersion { get; }
+            ///Byte: (0) Full audio, (1) Mid audio, (2) Trigger Event audio, (3) Event audio, (4) Thumbnail audio)
+            PostProcessType PostProcess { get; }
+            ///DateTime: 8 byte, Timestamp of the audio data.
+            DateTime Timestamp { get; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace BradeNix.EventFile.InternalForms.UFVI
+{
+    ///<summary>
+    /// This interface should be used by all creators of UFVI data. Each implementing class should contain logic to
+    /// populate the raw byte array data returned via getRawData(), which should be called only by FileFormBuilder. 
+    ///</summary> 
+    public interface IUfviPayload
+    {
+        ///<summary>
+        /// DateTime: 8 byte. Timestamp of the UFVI data.
+        ///</summary>
+        DateTime TimeStamp { get; }  //!!WARNING WARNING WARNING the spelling MUST match the UVNT stream timeStamp field!
+        ///<summary>
+        /// uint32: 4 byte.  Offset 
+        ///</summary> 
+        uint Offset { get; }
+        ///<summary>
+        /// uint32: 4 byte. FrameSize
+        ///</summary> 
+        uint FrameSize { get; }
+        ///<summary>
+        ///  byte: 1 byte. Frame type identifier
+        ///</summary> 
+        byte FrameType { get; }
+    }
+}

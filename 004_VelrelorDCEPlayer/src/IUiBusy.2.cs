@@ -1,0 +1,9 @@
+namespace Velrelor.DCE.Player
+{
+    public interface IUiBusy
+    {
+        void SetUiBusy();
+        void SetUiNotBusy();
+        bool IsUiBusy();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Velrelor.DCE.Player.Media
+{
+    public class PlayerEvent : EventArgs
+    {
+        public PlayerType PlayerType { get; set; }
+    }
+}
