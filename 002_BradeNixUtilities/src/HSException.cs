@@ -23,7 +23,7 @@ namespace BradeNix.Utilities
 		public HSException()
 		{
 			this.logException();
-            this.error = ErrorType.Application;
+            this.error = ErrorType.GeneralError;
 		}
 
 		/// <summary>
@@ -33,7 +33,7 @@ namespace BradeNix.Utilities
 		public HSException(string message) : base(message)
 		{
 			this.logException();
-			this.error = ErrorType.Application;
+			this.error = ErrorType.GeneralError;
 		}
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace BradeNix.Utilities
 		public HSException(string message, Exception innerException) : base(message,innerException)
 		{
 			this.logException();
-            this.error = ErrorType.Application;
+            this.error = ErrorType.GeneralError;
 		}
 
 		#endregion
@@ -114,12 +114,12 @@ namespace BradeNix.Utilities
 				// if there's no inner exception
 				if (this.InnerException == null)
 				{
-					HSLog.Log(HSLog.LogType.ExceptionLogging,HSLog.Severity.ERROR,",(Exception), {0}",this.Message);
+					HSLog.Log(HSLog.LogType.File,HSLog.Severity.Error,string.Format(",(Exception), {0}",this.Message));
 				}
 				// there is an inner exception
 				else
 				{
-					HSLog.Log(HSLog.LogType.ExceptionLogging,HSLog.Severity.ERROR,",(Exception), {0} [{1}] : {2}",this.Message,this.InnerException.Message,this.InnerException.Source);
+					HSLog.Log(HSLog.LogType.File,HSLog.Severity.Error,string.Format(",(Exception), {0} [{1}] : {2}",this.Message,this.InnerException.Message,this.InnerException.Source));
 				}
 			}
 		}
