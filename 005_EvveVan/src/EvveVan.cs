@@ -2,8 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
+using EvveVan;
 
-namespace EvveVan
+namespace Updater
 {
     public class EvveVan
     {

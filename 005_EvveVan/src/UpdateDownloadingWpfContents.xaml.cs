@@ -29,20 +29,6 @@ namespace EvveVan
             this.WorkerThread.DoWork += new DoWorkEventHandler(WorkerThread_DoWork);
             this.WorkerThread.WorkerSupportsCancellation = true;
             this.WorkerThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(WorkerThread_RunWorkerCompleted);
-            try
-            {
-                if (this.FilePath.Length <= tempFolder.Length
-                    || !this.FilePath.StartsWith(tempFolder, StringComparison.OrdinalIgnoreCase))
-                {
-                    CloseControl(System.Windows.Forms.DialogResult.No);
-                    return;
-                }
-                this.Client.DownloadFileAsync(updateInfo.InstallerUri, this.FilePath);
-            }
-            catch
-            {
-                CloseControl(System.Windows.Forms.DialogResult.No);
-            }
         }
 
         public string FilePath { get; protected set; }
@@ -53,6 +39,21 @@ namespace EvveVan
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             this.tb_newVersion.Text = UpdateData.CurrentVersion.ToString();
+            string tempFolder = System.IO.Path.GetFullPath(System.IO.Path.GetTempPath());
+            try
+            {
+                if (this.FilePath.Length <= tempFolder.Length
+                    || !this.FilePath.StartsWith(tempFolder, StringComparison.OrdinalIgnoreCase))
+                {
+                    CloseControl(System.Windows.Forms.DialogResult.No);
+                    return;
+                }
+                this.Client.DownloadFileAsync(this.UpdateData.InstallerUri, this.FilePath);
+            }
+            catch
+            {
+                CloseControl(System.Windows.Forms.DialogResult.No);
+            }
         }
 
         void WorkerThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
