@@ -67,6 +67,12 @@ namespace BradeNix.Utilities
         /// Knots
         /// </summary>
         Knots = 00004,
+        /// <summary>
+        /// The names BradeNix.EventFile's telematic speeds use for the units above
+        /// </summary>
+        Imperial = MilePerHour,
+        Metric = KilometersPerHour,
+        Kilometers = FeetPerSecond,
     }
 
     /// <summary>

@@ -6,7 +6,6 @@
  * version and decision come from the TriggerDetails entry marked primary, which is found once and
  * reused.
  */
-using BradeNix.EventFile.Domain.Forms.FormPayloadData.V2;
 using BradeNix.EventFile.EnumTypes;
 using System;
 using System.Globalization;
@@ -141,12 +140,13 @@ namespace BradeNix.EventFile.InternalForms.EVTE
                 // Picks the first TriggerDetails whose PrimaryTrigger text Convert.ToBoolean reads
                 // as true ("True" or "False", in any case); entries without that child are
                 // skipped.
-                return (from XmlNode sNode in triggerNodes
-                        select new { sNode, primaryNode = sNode.SelectSingleNode("PrimaryTrigger") }
-                        into f where f.primaryNode != null && Convert.ToBoolean(f.primaryNode.InnerText) select f.sNode)
-                    .FirstOrDefault();
+                foreach (var node in from XmlNode sNode in triggerNodes
+                                     let primaryNode = sNode.SelectSingleNode("PrimaryTrigger")
+                                     where primaryNode != null && Convert.ToBoolean(primaryNode.InnerText)
+                                     select sNode)
+                    return node;
             }
-            // An empty document has no child nodes, so child lookups on it return nothing.
+            // With no primary entry, an empty document: it has no child nodes, so child lookups on it return nothing.
             return new XmlDocument();
         }
 

@@ -4,7 +4,7 @@ using BradeNix.EventFile.EnumTypes;
 
 namespace BradeNix.EventFile.InternalForms.FNDX
 {
-    public class FndxFormPayloadV0 : IFndxFormPayload
+    public class FndxFormPayloadV0 : IFndxFormPayload, RNDX.IRndxFormPayload
     {
         public const Int32 FormLength = 14;
 

@@ -4,7 +4,7 @@ using BradeNix.EventFile.EnumTypes;
 
 namespace BradeNix.EventFile.InternalForms.FNDX
 {
-    public class FndxFormPayloadV2 : IFndxFormPayload
+    public class FndxFormPayloadV2 : IFndxFormPayload, RNDX.IRndxFormPayload
     {
         public const int FormLength = 8;
 
