@@ -8,6 +8,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using BradeNix.EventFile.InternalForms;
 using BradeNix.Utilities;
 
 namespace VelrelorDCEPlayer.Tests.EventFile
@@ -63,6 +64,16 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         {
             var before = _file.ToArray();
             return AddRaw("VKEY", BitConverter.GetBytes((uint) Crc.Crc32(before, 0, before.Length)));
+        }
+
+        /// <summary>
+        /// Reads the index-th form of that name from the file as the readers do.
+        /// </summary>
+        public static T Read<T>(Stream file, string name, Func<FormHeader, T> create, int index = 0) where T : Form
+        {
+            var form = create(new FormHeaders(file)[name][index]);
+            form.Initialize(file);
+            return form;
         }
 
         public byte[] ToArray()

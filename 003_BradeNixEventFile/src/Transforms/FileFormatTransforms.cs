@@ -9,6 +9,7 @@ using BradeNix.EventFile.InternalForms.UIVI;
 using BradeNix.EventFile.InternalForms.UACL;
 using BradeNix.EventFile.InternalForms.UGPS;
 using BradeNix.EventFile.InternalForms.UVNT;
+using BradeNix.EventFile.InternalForms.TELE;
 using System.Xml.Serialization;
 using BradeNix.EventFile.ExtensionMethods;
 
@@ -16,7 +17,7 @@ namespace BradeNix.EventFile.Transforms
 {
     internal static class UaccUaclToTfceTransforms
     {
-        internal static Stream TransformToTfceStream(UaccForm uaccForm, UaclForm uaclForm)
+        internal static Stream TransformToTfceStream(this UaccForm uaccForm, UaclForm uaclForm)
         {
             int headerLength = 28;
             int payloadLength = 16;
@@ -93,7 +94,7 @@ namespace BradeNix.EventFile.Transforms
     {
         internal static Stream TransformUaudToAudeStream(this UaudForm uaudForm)
         {
-            byte[] actualUaudData = uaudForm.GetRawData();
+            byte[] actualUaudData = uaudForm.RawData;
             byte[] uacuSegmentNumberArray = new byte[3]; ;
             int segmentNumberArrayPtr = 0;
             uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
@@ -177,7 +178,7 @@ namespace BradeNix.EventFile.Transforms
 
     internal static class UgpsUvntToTeleTransforms
     {
-        internal static Stream TransformUgpsUvntToTeleStream(UgpsForm ugpsForm, UvntForm uvntForm)
+        internal static Stream TransformUgpsUvntToTeleStream(this UgpsForm ugpsForm, UvntForm uvntForm)
         {
             if (ugpsForm == null && uvntForm == null)
             {
