@@ -1,4 +1,5 @@
 using BradeNix.EventFile.Domain;
+using Point = BradeNix.EventFile.Domain.Point;
 using BradeNix.EventFile.EnumTypes;
 using BradeNix.EventFile.ExtensionMethods;
 using BradeNix.EventFile.InternalForms.ANDX;
@@ -801,7 +802,7 @@ namespace BradeNix.EventFile
 
         public int FrameTimeToNumber(long frameTime)
         {
-            var frame = (int) ((frameTime * GetVideoFrameRate() + (GetTriggerFrameRaw() * 100000) + 50000) / 100000);
+            var frame = (int) ((frameTime * GetVideoFrameRate() + ((long) GetTriggerFrameRaw() * 100000) + 50000) / 100000);
             if (frame >= GetNumberOfFrames()) { frame = GetNumberOfFrames() - 1; }
             if (frame >= 0) 
             {
@@ -933,7 +934,7 @@ namespace BradeNix.EventFile
 
         public DateTime GetEventTime()
         {
-            return EvteForm != null && EvteForm.Payload != null ? EvteForm.Payload.LocalTriggerTimeStamp ?? DateTime.Now : DateTime.Now; 
+            return EvteForm != null && EvteForm.Payload != null ? EvteForm.Payload.LocalTriggerTimeStamp : DateTime.Now; 
         }
 
         public EventType GetEventType()
@@ -1899,10 +1900,10 @@ namespace BradeNix.EventFile
             //fall back to retrieve it from GDAT
             if (GdatForms != null && GdatForms.Count > 0)
             {
-                var gFirstNonEmptyForm = GdatForms.FirstOrDefault(g => string.IsNullOrEmpty(g.EventRecorderSerialNumber) == false);
+                var gFirstNonEmptyForm = GdatForms.FirstOrDefault(g => string.IsNullOrEmpty(g.SiteId) == false);
                 if (gFirstNonEmptyForm != null)
                 {
-                    return gFirstNonEmptyForm.EventRecorderSerialNumber;
+                    return gFirstNonEmptyForm.SiteId;
                 }
             }
 
@@ -2405,7 +2406,7 @@ namespace BradeNix.EventFile
                             var fileDataBytes = br.ReadBytes(fileLength);
                             vkeyStreamCrc = (uint) Crc.Crc32(fileDataBytes, 0, (int) vkeyForm.CrcBounds, 0);
                         }
-                        _fileVerificationStatusType = vkeyStreamCrc == vkeyForm.Crc ? FileVerificationStatusType.Verified : FileVerificationStatusType.Failed;
+                        _fileVerificationStatusType = vkeyStreamCrc == vkeyForm.Crc ? FileVerificationStatusType.Ok : FileVerificationStatusType.Failed;
 
                         if(_fileVerificationStatusType == FileVerificationStatusType.Failed)
                         {

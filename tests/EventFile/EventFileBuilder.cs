@@ -122,14 +122,77 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         }
 
         /// <summary>
-        /// An EVTC configuration: 30 fps, 10 s before and 5 s after the trigger, front and rear
-        /// cameras, audio at 8 kHz.
+        /// The trigger time of StandardEvent (UTC).
         /// </summary>
-        public static string EvtcXml(string serialNumber = "SN-0001", string siteId = "SITE-7", string model = "QX4", string timeZone = "PST", int frameRate = 3000, bool rearCamera = true)
+        public static readonly DateTime Trigger = new DateTime(2024, 5, 6, 7, 8, 9);
+
+        /// <summary>
+        /// A crash event at Trigger, file version 400: EVTC (10 fps, 2 s before and 1 s after the
+        /// trigger), EVTE, 30 frames of front and rear video indexed in FNDX/RNDX from 2 s before the
+        /// trigger, ANDX and AUDE, TFCE (100 samples a second, 1.2 g forward at the trigger, -0.6 g
+        /// lateral half a second later) and TELE (a GPS point and a vehicle network point every half
+        /// second). The VKEY is left to the caller.
+        /// </summary>
+        public static EventFileBuilder StandardEvent(byte[] frontVideo, byte[] rearVideo, byte[] audio, byte videoPayloadVersion = 1, byte audioPayloadVersion = 1, string evtcXml = null)
+        {
+            var start = Trigger.AddSeconds(-2);
+            var builder = new EventFileBuilder(400)
+                .Add("EVTC", evtcXml ?? EvtcXml(frameRate: 1000, preTrigger: 2, postTrigger: 1))
+                .Add("EVTE", EvteXml(3, Trigger))
+                .Add("FNDX", Index(start, 30, true))
+                .Add("VFWE", frontVideo, videoPayloadVersion);
+            if (rearVideo != null)
+            {
+                builder.Add("RNDX", Index(start, 30, true)).Add("VRWE", rearVideo, videoPayloadVersion);
+            }
+            var samples = new MemoryStream();
+            for (var i = 0; i < 300; i++)
+            {
+                var time = start.AddMilliseconds(10 * i);
+                var x = time == Trigger ? (short) 120 : (short) 10;
+                var y = time == Trigger.AddMilliseconds(500) ? (short) -60 : (short) 5;
+                samples.Write(Bytes(time, x, y, (short) 100, (short) (x + 10)), 0, 16);
+            }
+            var tele = new StringBuilder("<DC_TELEMATICS Version=\"4\"><Points>");
+            var vnet = new StringBuilder("<VnetDataPoints>");
+            for (var i = 0; i <= 6; i++)
+            {
+                var time = start.AddMilliseconds(500 * i).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture);
+                tele.AppendFormat(CultureInfo.InvariantCulture, "<Point><TimeStamp><SystemUTC>{0}</SystemUTC><GPSUTC AverageOffset=\"0\">{0}</GPSUTC></TimeStamp><Speed Source=\"5\" Unit=\"KPH\">{1}</Speed>"
+                    + "<Position><Latitude>{2}</Latitude><Longitude>-117.1</Longitude><Heading>{3}</Heading></Position></Point>", time, 40 + i, 32.7 + i * 0.0001, i == 6 ? -1 : 90);
+                vnet.AppendFormat("<VnetDataPoint><TimeStamp><SystemUTC>{0}</SystemUTC></TimeStamp><Speed>{1}</Speed><EngineSpeed>{2}</EngineSpeed><BrakePositionPct>{3}</BrakePositionPct>"
+                    + "<ThrottlePositionPct>{4}</ThrottlePositionPct></VnetDataPoint>", time, 40 + i, 1000 + 100 * i, i * 10, 60 - i * 10);
+            }
+            return builder.Add("ANDX", Index(start, 30, false)).Add("AUDE", audio, audioPayloadVersion)
+                .Add("TFCE", samples.ToArray(), 0)
+                .Add("TELE", tele + "</Points>" + vnet + "</VnetDataPoints></DC_TELEMATICS>");
+        }
+
+        /// <summary>
+        /// FNDX/RNDX entries (18 bytes, with a key frame flag) or ANDX entries (17 bytes), one a
+        /// frame every 100 ms, payload version 0, file version 301 and later.
+        /// </summary>
+        public static byte[] Index(DateTime start, int frames, bool video)
+        {
+            var entries = new MemoryStream();
+            for (var i = 0; i < frames; i++)
+            {
+                var entry = video ? Bytes(start.AddMilliseconds(100 * i), 1000u, (uint) i, (byte) 1, (byte) (i % 10 == 0 ? 1 : 0))
+                                  : Bytes(start.AddMilliseconds(100 * i), 800u, (uint) i, (byte) 1);
+                entries.Write(entry, 0, entry.Length);
+            }
+            return entries.ToArray();
+        }
+
+        /// <summary>
+        /// An EVTC configuration: by default 30 fps, 10 s before and 5 s after the trigger, front and
+        /// rear cameras, audio at 8 kHz.
+        /// </summary>
+        public static string EvtcXml(string serialNumber = "SN-0001", string siteId = "SITE-7", string model = "QX4", string timeZone = "PST", int frameRate = 3000, bool rearCamera = true, int preTrigger = 10, int postTrigger = 5)
         {
             return "<DC_CONFIG><PRODUCT><SN>" + serialNumber + "</SN><MN>" + model + "</MN><FW_VER>4.12</FW_VER><FW_BUILD>1234</FW_BUILD>"
                 + "<HW_REV>B</HW_REV><SW_FEATURES>5</SW_FEATURES></PRODUCT><SITE><ID>" + siteId + "</ID></SITE><TZ><TAG>" + timeZone + "</TAG></TZ>"
-                + "<EVENT><PRETRIGGER>10</PRETRIGGER><POSTTRIGGER>5</POSTTRIGGER><FRONT_ENABLE>1</FRONT_ENABLE><REAR_ENABLE>" + (rearCamera ? 1 : 0) + "</REAR_ENABLE><AUDIO_ENABLE>1</AUDIO_ENABLE></EVENT>"
+                + "<EVENT><PRETRIGGER>" + preTrigger + "</PRETRIGGER><POSTTRIGGER>" + postTrigger + "</POSTTRIGGER><FRONT_ENABLE>1</FRONT_ENABLE><REAR_ENABLE>" + (rearCamera ? 1 : 0) + "</REAR_ENABLE><AUDIO_ENABLE>1</AUDIO_ENABLE></EVENT>"
                 + "<VIDEO><FRAME_RATE>" + frameRate + "</FRAME_RATE><WIDTH>640</WIDTH><HEIGHT>480</HEIGHT><PTM><FRAME_RATE>500</FRAME_RATE></PTM></VIDEO>"
                 + "<AUDIO><SAMPLE_RATE>8000</SAMPLE_RATE><COMPRESSED_RATE>64</COMPRESSED_RATE></AUDIO><TFORCE><SAMPLE_RATE>100</SAMPLE_RATE></TFORCE>"
                 + "<TRIGGER><HS><SHOCK>2.5</SHOCK><ERRATIC_FWD>0.45</ERRATIC_FWD><ERRATIC_LAT>0.5</ERRATIC_LAT></HS><ERRATIC><TFORCE>0.75</TFORCE><ENABLE>1</ENABLE></ERRATIC>"
