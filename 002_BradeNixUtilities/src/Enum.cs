@@ -73,6 +73,11 @@ namespace BradeNix.Utilities
         Imperial = MilePerHour,
         Metric = KilometersPerHour,
         Kilometers = FeetPerSecond,
+        /// <summary>
+        /// The names the player uses for km/h and mph
+        /// </summary>
+        Kph = KilometersPerHour,
+        Mph = MilePerHour,
     }
 
     /// <summary>

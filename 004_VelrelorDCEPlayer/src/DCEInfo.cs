@@ -148,15 +148,15 @@ namespace Velrelor.DCE.Player
                 // old BradeNix file format
                 if (hasRearFacingVideo)
                 {
-                    EventFile.GetFirstLastFrameTime("RNDX", ref rearVideoStart, ref rearVideoEnd);
+                    EventFile.GetFirstLastFrameTime("RNDX", out rearVideoStart, out rearVideoEnd);
                     rearFileDuration = rearVideoEnd - rearVideoStart;
                 }
                 if (hasSingleCameraVideo)
                 {
                     if (hasForwardVideo)
-                        EventFile.GetFirstLastFrameTime("UFVI", ref forwardVideoStart, ref forwardVideoEnd);
+                        EventFile.GetFirstLastFrameTime("UFVI", out forwardVideoStart, out forwardVideoEnd);
                     else
-                        EventFile.GetFirstLastFrameTime("FNDX", ref forwardVideoStart, ref forwardVideoEnd);
+                        EventFile.GetFirstLastFrameTime("FNDX", out forwardVideoStart, out forwardVideoEnd);
                     forwardFileDuration = forwardVideoEnd - forwardVideoStart;
                 }
             }
@@ -175,7 +175,7 @@ namespace Velrelor.DCE.Player
 
                 if (EventFile.GetFormPayloadVersion(avmFormTag) >= 0)
                 {
-                    EventFile.GetFirstLastFrameTime(avmFormTag, ref tempStart, ref tempEnd);
+                    EventFile.GetFirstLastFrameTime(avmFormTag, out tempStart, out tempEnd);
                     try
                     {
                         if (tempStart != DateTime.MinValue)
@@ -303,7 +303,7 @@ namespace Velrelor.DCE.Player
             {
                 var startAudio = new DateTime();
                 var endAudio = new DateTime();
-                EventFile.GetFirstLastFrameTime("ANDX", ref startAudio, ref endAudio);
+                EventFile.GetFirstLastFrameTime("ANDX", out startAudio, out endAudio);
 
                 var startAudioUtc = DateTime.SpecifyKind(startAudio, DateTimeKind.Utc);
                 FirstAudioFromTriggerMs = (int)(startAudioUtc - EventTriggerUtc).TotalMilliseconds;

@@ -105,14 +105,14 @@ namespace Velrelor.DCE.Player
                 }
 
                 var telematicFrame = eventFile.GetTelemetrics
-                    (DataSourceDataType.Normal, triggerFrame, TimeSpan.FromSeconds(.5));
+                    (DataSourceDataType.Speed, triggerFrame, TimeSpan.FromSeconds(.5));
 
                 var throttle = eventFile.GetVnetTelemetrics
-                    (VnetDataSourceDataType.VnetThrottlePositionPercentage, triggerFrame,
+                    (VnetDataSourceDataType.VnetThrottle, triggerFrame,
                     TimeSpan.FromSeconds(.5))?.VnetThrottlePositionPercentage;
 
                 var brake = eventFile.GetVnetTelemetrics
-                    (VnetDataSourceDataType.VnetBrakePositionPercentage, triggerFrame,
+                    (VnetDataSourceDataType.VnetBrakingPosition, triggerFrame,
                     TimeSpan.FromSeconds(.5))?.VnetBrakePositionPercentage;
 
                 var rpm = eventFile.GetVnetTelemetrics
@@ -133,7 +133,7 @@ namespace Velrelor.DCE.Player
                     }
 
                     if (telematicFrame.Speed.DeviceSourceType ==
-                        BradeNix.EventFile.Domain.DeviceSourceType.Gps)
+                        BradeNix.EventFile.Domain.DeviceSourceType.Internal)
                     {
                         lbSpeedSource.Content = "Speed (GPS):";
                     }

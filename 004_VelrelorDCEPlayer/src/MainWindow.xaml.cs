@@ -1,8 +1,6 @@
 using BradeNix.EventFile;
 using BradeNix.EventFile.Domain;
 using BradeNix.EventFile.EnumTypes;
-using BradeNix.EventFile.Extensions;
-using BradeNix.EventFile.Helpers;
 using BradeNix.Utilities;
 using System;
 using System.Collections.Generic;
@@ -717,11 +715,11 @@ namespace Velrelor.DCE.Player
             this._players.DceInfo.RpmData = new double?[numFrames];
             for (int i = 1; i <= numFrames; i++)
             {
-                var vnetBrakeMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.BrakingData, i, TimeSpan.FromMilliseconds(500));
+                var vnetBrakeMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.VnetBrakingPosition, i, TimeSpan.FromMilliseconds(500));
                 this._players.DceInfo.BrakingData[i - 1] = vnetBrakeMetadata?.VnetBrakePositionPercentage;
-                var vnetThrottleMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.ThrottleData, i, TimeSpan.FromMilliseconds(100));
+                var vnetThrottleMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.VnetThrottle, i, TimeSpan.FromMilliseconds(100));
                 this._players.DceInfo.ThrottleData[i - 1] = vnetThrottleMetadata?.VnetThrottlePositionPercentage;
-                var vnetRpmMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.EngineSpeedRpmData, i, TimeSpan.FromMilliseconds(500));
+                var vnetRpmMetadata = this._players.DceInfo.EventFile.GetVnetTelemetrics(VnetDataSourceDataType.VnetEngineSpeed, i, TimeSpan.FromMilliseconds(500));
                 this._players.DceInfo.RpmData[i - 1] = vnetRpmMetadata?.VnetEngineSpeed?.Rpm;
             }
 
@@ -991,7 +989,7 @@ namespace Velrelor.DCE.Player
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // check for updates
-            new EvveVan.EvveVan(this).DoUpdate();
+            new Updater.EvveVan(this).DoUpdate();
         }
 
         private void sl_videoSlider_DragCompleted(object sender, DragCompletedEventArgs e)
@@ -1198,7 +1196,7 @@ namespace Velrelor.DCE.Player
                 return;
             }
             bool? result = exportSelect.ShowDialog();
-            if (result.HasValue && result.GetValueOrDefault() && exportSelect.ExportChoice != ExportSelect.ExportChoiceType.None)
+            if (result.HasValue && result.GetValueOrDefault() && exportSelect.ExportChoice != ExportThumbnailInfo.ThumbnailType.Unknown)
             {
                 ExportVideo exVideo = new ExportVideo(this._appOptions, currentDCEInfo, this, exportSelect.ExportChoice);
                 exVideo.ShowDialog();

@@ -334,9 +334,9 @@ namespace Velrelor.DCE.Player.Media
 			for (int i = 0; i < forces.Length; i++)
 			{
 				forces[i] = dceInfo.EventFile.GetForces(i);
-				dceInfo.ForwardForceData[i] = forces[i].X;
-				dceInfo.LateralForceData[i] = forces[i].Y;
-				dceInfo.VerticalForceData[i] = forces[i].Z;
+				dceInfo.ForwardForceData[i] = (double)forces[i].X;
+				dceInfo.LateralForceData[i] = (double)forces[i].Y;
+				dceInfo.VerticalForceData[i] = (double)forces[i].Z;
 			}
 		}
 

@@ -81,11 +81,12 @@ namespace Velrelor.DCE.Player.Media
 
 				bool isHQVideoFile = IsVideoHighQualityBasedOnExportType(_exportType, _dceInfo.EvtcData);
 				int frameRate = GetFrameRateBasedOnExportType(_exportType, _dceInfo.EvtcData);
+				int videoHeight = GetVideoHeightBasedOnExportType(_exportType, _dceInfo.EvtcData);
 
 				string formName = ExportTypeToForm();
 
 				string singleViewFile = prepareAV.PrepareSingleVideoExportFile(formName, _dceInfo.AudioStreamFilename,
-					false, isHQVideoFile, frameRate);
+					false, isHQVideoFile, videoHeight, frameRate);
 
 				if (_exportType != ExportThumbnailInfo.ThumbnailType.Both)
 				{
@@ -94,7 +95,7 @@ namespace Velrelor.DCE.Player.Media
 				else
 				{
 					// create the out side file
-					string outSideFilename = prepareAV.PrepareSingleVideoExportFile("VFWE", null, false, isHQVideoFile, frameRate);
+					string outSideFilename = prepareAV.PrepareSingleVideoExportFile("VFWE", null, false, isHQVideoFile, videoHeight, frameRate);
 
 					exportFilename =
 						prepareAV.PrepareCombinedVideoExportFile(singleViewFile, outSideFilename);
@@ -240,6 +241,27 @@ namespace Velrelor.DCE.Player.Media
 			catch (Exception)
 			{
 				return 10;
+			}
+		}
+
+		// the height of the exported views, which sets the size of a high quality export
+		private int GetVideoHeightBasedOnExportType(ExportThumbnailInfo.ThumbnailType exportType, EvtcInfo evtcData)
+		{
+			try
+			{
+				switch (exportType)
+				{
+					case ExportThumbnailInfo.ThumbnailType.Inside:
+						return evtcData.VideoInteriorData.Height;
+					case ExportThumbnailInfo.ThumbnailType.Outside:
+						return evtcData.VideoData.Height;
+					default:
+						return Math.Max(evtcData.VideoData.Height, evtcData.VideoInteriorData.Height);
+				}
+			}
+			catch (Exception)
+			{
+				return 352;
 			}
 		}
 	}

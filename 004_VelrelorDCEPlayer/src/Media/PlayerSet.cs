@@ -102,15 +102,16 @@ namespace Velrelor.DCE.Player.Media
 
 			DceInfo = dceInfo;
 
+			_players[PlayerType.Auxiliary1].SetMedia(null);
+			_players[PlayerType.Auxiliary2].SetMedia(null);
+			_players[PlayerType.Auxiliary3].SetMedia(null);
+			_players[PlayerType.Auxiliary4].SetMedia(null);
+
 			//Video/MP4 file
 			if (dceInfo.DceFileName.ToLower().EndsWith(".mp4"))
 			{
 				_players[PlayerType.Interior].SetMedia(null);
 				_players[PlayerType.Forward].SetMedia(null);
-				_players[PlayerType.Auxiliary1].SetMedia(null);
-				_players[PlayerType.Auxiliary2].SetMedia(null);
-				_players[PlayerType.Auxiliary3].SetMedia(null);
-				_players[PlayerType.Auxiliary4].SetMedia(null);
 
 				_players[PlayerType.Forward].SetMedia(new Uri(dceInfo.DceFileName));
 			}
