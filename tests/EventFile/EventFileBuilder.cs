@@ -131,9 +131,9 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         /// trigger), EVTE, 30 frames of front and rear video indexed in FNDX/RNDX from 2 s before the
         /// trigger, ANDX and AUDE, TFCE (100 samples a second, 1.2 g forward at the trigger, -0.6 g
         /// lateral half a second later) and TELE (a GPS point and a vehicle network point every half
-        /// second). The VKEY is left to the caller.
+        /// second; left out when telematics is false). The VKEY is left to the caller.
         /// </summary>
-        public static EventFileBuilder StandardEvent(byte[] frontVideo, byte[] rearVideo, byte[] audio, byte videoPayloadVersion = 1, byte audioPayloadVersion = 1, string evtcXml = null)
+        public static EventFileBuilder StandardEvent(byte[] frontVideo, byte[] rearVideo, byte[] audio, byte videoPayloadVersion = 1, byte audioPayloadVersion = 1, string evtcXml = null, bool telematics = true)
         {
             var start = Trigger.AddSeconds(-2);
             var builder = new EventFileBuilder(400)
@@ -163,9 +163,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
                 vnet.AppendFormat("<VnetDataPoint><TimeStamp><SystemUTC>{0}</SystemUTC></TimeStamp><Speed>{1}</Speed><EngineSpeed>{2}</EngineSpeed><BrakePositionPct>{3}</BrakePositionPct>"
                     + "<ThrottlePositionPct>{4}</ThrottlePositionPct></VnetDataPoint>", time, 40 + i, 1000 + 100 * i, i * 10, 60 - i * 10);
             }
-            return builder.Add("ANDX", Index(start, 30, false)).Add("AUDE", audio, audioPayloadVersion)
-                .Add("TFCE", samples.ToArray(), 0)
-                .Add("TELE", tele + "</Points>" + vnet + "</VnetDataPoints></DC_TELEMATICS>");
+            builder.Add("ANDX", Index(start, 30, false)).Add("AUDE", audio, audioPayloadVersion).Add("TFCE", samples.ToArray(), 0);
+            return telematics ? builder.Add("TELE", tele + "</Points>" + vnet + "</VnetDataPoints></DC_TELEMATICS>") : builder;
         }
 
         /// <summary>

@@ -16,8 +16,6 @@ using DC4 = Velrelor.DCE.Player.XML.GPS.DC4;
 
 namespace VelrelorDCEPlayer.Tests.Player
 {
-    using Utilities = Velrelor.DCE.Player.Utilities;
-
     public class PlayerStartTests
     {
         private static T Deserialize<T>(string xml)

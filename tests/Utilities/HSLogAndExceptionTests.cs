@@ -10,7 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using BradeNix.Utilities;
 using Xunit;
 
-namespace VelrelorDCEPlayer.Tests.Utilities
+namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
 {
     public class HSLogAndExceptionTests : IDisposable
     {

@@ -5,7 +5,7 @@ using System;
 using BradeNix.Utilities;
 using Xunit;
 
-namespace VelrelorDCEPlayer.Tests.Utilities
+namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
 {
     public class HSValidatorTests
     {

@@ -8,7 +8,7 @@ using System.Diagnostics;
 using BradeNix.Utilities;
 using Xunit;
 
-namespace VelrelorDCEPlayer.Tests.Utilities
+namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
 {
     public class HelperTests
     {
