@@ -32,6 +32,7 @@ namespace BradeNix.EventFile
         private readonly FormHeaders _formHeaders;
         private StrtForm _strtForm;
         private AudForm _audForm;
+        private readonly Dictionary<string, int> _frameCounts = new Dictionary<string, int>();
         private FileVerificationStatusType _fileVerificationStatusType = FileVerificationStatusType.NotVerified;
 
         public LegacyEventFileProcessor(Stream stream, FormHeaders formHeaders)
@@ -105,16 +106,18 @@ namespace BradeNix.EventFile
 
         private int CountFrames(string camName)
         {
-            if (!_formHeaders.Contains(camName))
+            int count;
+            if (!_frameCounts.TryGetValue(camName, out count))
             {
-                return 0;
+                count = !_formHeaders.Contains(camName) ? 0 : _formHeaders[camName].Count(header =>
+                {
+                    var camForm = new CamForm(header, camName, false);
+                    camForm.Initialize(_stream);
+                    return !camForm.IsNoneVideo;
+                });
+                _frameCounts[camName] = count;
             }
-            return _formHeaders[camName].Count(header =>
-            {
-                var camForm = new CamForm(header, camName, false);
-                camForm.Initialize(_stream);
-                return !camForm.IsNoneVideo;
-            });
+            return count;
         }
 
         public CameraConfigType GetCameraConfigType()
