@@ -25,7 +25,7 @@ namespace BradeNix.Utilities
             foreach (string name in values.Keys)
             {
                 string val = values[name] ?? "";
-                mergedContent = Regex.Replace(mergedContent, @"{" + name + "}", val, RegexOptions.IgnoreCase |  RegexOptions.IgnorePatternWhitespace);
+                mergedContent = Regex.Replace(mergedContent, @"{" + name + "}", match => val, RegexOptions.IgnoreCase |  RegexOptions.IgnorePatternWhitespace);
             }
 
 

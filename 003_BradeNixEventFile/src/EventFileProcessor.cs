@@ -834,6 +834,10 @@ namespace BradeNix.EventFile
         public short[] GetAudioData(int frameNumber)
         {
             var longSamples = GetAudioData();
+            if (longSamples == null)
+            {
+                return null;
+            }
             var samplesPerFrame = longSamples.Length / GetNumberOfFrames();
             var audioFrameData = new short[samplesPerFrame];
             var offset = frameNumber * samplesPerFrame;

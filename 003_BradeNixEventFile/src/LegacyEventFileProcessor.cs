@@ -3,7 +3,7 @@
  * 301, without data headers). The answers come from the forms that have classes: the serial
  * number from STRT, the video frames from the CAM1 (front) and CAM2 (rear) forms, one form a
  * frame (a form too short to carry a picture is not a frame), the audio from AUD1 (8-bit mu-law)
- * and the verification from VKEY; the raw forms are read over FormHeaders. No legacy form holds the file version, the event, the forces
+ * and the verification from VKEY; the raw forms, GFWG's raw g-force data among them, are read over FormHeaders. No legacy form holds the file version, the event, the forces
  * or the telematics: those members answer as for a file without that data (null, empty, false,
  * 0, DateTime.MinValue).
  */
@@ -273,7 +273,7 @@ namespace BradeNix.EventFile
         }
 
         public Forces GetForces(int frameNumber) { return null; }
-        public byte[] GetGForceData() { return null; }
+        public byte[] GetGForceData() { return ReadFormContents(FormNames.GFWG); }
         public double[] GetForwardGForceData(bool includeAllData) { return new double[0]; }
         public double[] GetLateralGForceData(bool includeAllData) { return new double[0]; }
         public double[] GetVerticalGForceData(bool includeAllData) { return new double[0]; }

@@ -71,6 +71,19 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         }
 
         [Fact]
+        public void UnifiedAudioIsRemoved()
+        {
+            var writer = EventFileProcessorFactory.OpenForWrite(new EventFileBuilder(400).Add("EVTC", EvtcXml()).Add("UAUD", new byte[] { 1, 0, 2, 0 }, 1).AddVkey().ToArray());
+            writer.RemoveAudio();
+            var saved = ((MemoryStream) writer.SaveChanges()).ToArray();
+
+            Assert.Equal(new[] { "FVER", "EVTC", "VKEY" }, Forms(saved).Select(f => f.Key));
+            var file = EventFileProcessorFactory.Open(saved);
+            Assert.False(file.HasAudioData());
+            Assert.Equal(FileVerificationStatusType.Ok, file.VerifyFile());
+        }
+
+        [Fact]
         public void LegacySerialNumberIsChanged()
         {
             var stream = Legacy("DC2-1").AddRaw("AUD1", new byte[] { 1, 2, 3 }).AddVkey().ToStream();

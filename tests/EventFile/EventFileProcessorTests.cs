@@ -138,6 +138,7 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             var silent = EventFileProcessorFactory.Open(new EventFileBuilder(400).Add("EVTC", EvtcXml()).ToArray());
             Assert.False(silent.HasAudioData());
             Assert.Null(silent.GetAudioData());
+            Assert.Null(silent.GetAudioData(0));
             Assert.Null(silent.GetRawAudioData());
         }
 
@@ -295,7 +296,7 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             var builder = Legacy("DC2-00042")
                 .AddRaw("CAM1", Bytes(300u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, frame)).AddRaw("CAM1", Bytes(300u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, frame))
                 .AddRaw("CAM1", Bytes(10u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, new byte[10]))
-                .AddRaw("AUD1", new byte[] { 0xFF, 0x7F, 0x00 });
+                .AddRaw("AUD1", new byte[] { 0xFF, 0x7F, 0x00 }).AddRaw("GFWG", new byte[] { 5, 6 }).AddRaw("GFWG", new byte[] { 7 });
             using (var file = EventFileProcessorFactory.Open(builder.AddVkey().ToArray()))
             {
                 Assert.Equal("DC2-00042", file.GetSerialNumber());
@@ -309,6 +310,7 @@ namespace VelrelorDCEPlayer.Tests.EventFile
                 Assert.Equal(Bytes((byte) 9, "DC2-00042"), file.ReadForm("STRT"));
                 Assert.Equal(FileVerificationStatusType.Ok, file.VerifyFile());
                 Assert.Null(file.GetForces(0));
+                Assert.Equal(new byte[] { 5, 6, 7 }, file.GetGForceData());
                 Assert.Empty(file.GetWarningsList());
             }
         }

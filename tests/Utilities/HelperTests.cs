@@ -34,6 +34,7 @@ namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
             TemplateStringContent template = new TemplateStringContent();
             Dictionary<string, string> values = new Dictionary<string, string> { { "Name", "Ann" }, { "site", null } };
             Assert.Equal("Hello Ann at !", template.GetMergedContent("Hello {name} at {Site}!", values));
+            Assert.Equal("Price: $0.50", template.GetMergedContent("Price: {price}", new Dictionary<string, string> { { "price", "$0.50" } }));
             Assert.Equal("Hello {name}", template.GetMergedContent("Hello {name}", new Dictionary<string, string>()));
             Assert.Equal("", template.GetMergedContent("", values));
         }

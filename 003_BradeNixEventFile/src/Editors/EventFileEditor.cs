@@ -1,7 +1,7 @@
 /*
  * Edits an event file held by EventFileProcessor. The remove and update methods change only the
  * in-memory forms, and SaveChanges rebuilds the file from the source stream. It walks the stream
- * form by form: the EVTC form is replaced with the edited object's raw data, AUDE and VRWE forms
+ * form by form: the EVTC form is replaced with the edited object's raw data, AUDE (or UAUD) and VRWE forms
  * whose fields were cleared are dropped, and every other form is copied as read. A running CRC
  * covers every byte emitted so far, and each VKEY form is re-emitted carrying that value, so the
  * edits are reflected in it.
@@ -28,7 +28,7 @@ namespace BradeNix.EventFile.Editors
 
         public void RemoveAudio()
         {
-            // Only clears the field; the AUDE form is left out the next time SaveChanges runs.
+            // Only clears the field; the AUDE or UAUD form is left out the next time SaveChanges runs.
             // RemoveRearVideo does the same for VRWE.
             AudeForm = null;
         }
@@ -64,6 +64,7 @@ namespace BradeNix.EventFile.Editors
                             continue;
                         }
                         break;
+                    case "UAUD":
                     case "AUDE":
                     {
                         // The position just after the header is restored before falling through,
