@@ -131,7 +131,7 @@ namespace Velrelor.DCE.Player
         /// </example>
         public void SetUiBusy() { SetUiBusyState(true, true); }
 
-        public void SetUiNotBusy() { SetUiBusyState(false, false); }
+        public void SetUiNotBusy() { SetUiBusyState(false, true); }
 
         public bool IsUiBusy() { return _uiBusyState; }
 

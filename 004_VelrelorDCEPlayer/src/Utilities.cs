@@ -186,8 +186,8 @@ namespace Velrelor.DCE.Player
         public static string GetDeviceModel(IEventFile eventFile)
         {
             XmlDocument xmlDoc = new XmlDocument();
-            string deviceInfoXml = eventFile.GetEvtCFormXml();
-            // Missing configuration XML gives an empty string, XML without the model node gives
+            string deviceInfoXml = eventFile?.GetEvtCFormXml();
+            // Missing configuration XML (or no event file, as for an .mp4) gives an empty string, XML without the model node gives
             // null, and malformed XML makes LoadXml throw.
             if (string.IsNullOrEmpty(deviceInfoXml))
             {

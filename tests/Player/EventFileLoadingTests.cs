@@ -213,6 +213,7 @@ namespace VelrelorDCEPlayer.Tests.Player
             Assert.True(new Mp4FileProcessor().LoadDCEFile(path, out info));
             Assert.Equal(3.0, info.EventLength.TotalSeconds, 1);
             Assert.Equal(100, info.FrameLengthMs);
+            Assert.Equal(string.Empty, Utilities.GetDeviceModel(info.EventFile));   // no "File not compatible" box on activation
             Assert.False(new Mp4FileProcessor().LoadDCEFile(Path.Combine(_root, "missing.mp4"), out info));
         }
     }
