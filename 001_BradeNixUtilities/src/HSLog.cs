@@ -89,7 +89,7 @@ namespace BradeNix.Utilities
 			Log(logType, severity, prefix, msg);
 		}
 
-        public static void Log(LogType logType, Severity severity, string logPrefix, string msg)
+        private static void Log(LogType logType, Severity severity, string logPrefix, string msg)
 		{
             try
             {
@@ -160,11 +160,11 @@ namespace BradeNix.Utilities
             Monitor.Enter(lockName);
             try
             {
-                FileStream file = new FileStream(lockName, FileMode.Append);
-
-                string message = formatMessage(logType, severity, logPrefix, msg) + "\r\n";
-                file.Write(System.Text.Encoding.ASCII.GetBytes(message), 0, message.Length);
-                file.Close();
+                using (FileStream file = new FileStream(lockName, FileMode.Append))
+                {
+                    string message = formatMessage(logType, severity, logPrefix, msg) + "\r\n";
+                    file.Write(System.Text.Encoding.ASCII.GetBytes(message), 0, message.Length);
+                }
 
             }
             catch (Exception x)
@@ -209,7 +209,8 @@ namespace BradeNix.Utilities
 					entryType = EventLogEntryType.Information;
 					break;
 			}
-			eventLog.WriteEntry(msg, entryType);
+			using (eventLog)
+				eventLog.WriteEntry(msg, entryType);
 		}
 
 		private static string formatMessage(LogType logType, Severity severity, string logPrefix, string message)

@@ -74,8 +74,8 @@ namespace BradeNix.Utilities
 		{
 			try
 			{
-				RegistryKey rootKey = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\BRADENIX\hs2020" );
-				return rootKey.GetValue( "databaseinfopath" ).ToString();
+				using (RegistryKey rootKey = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\BRADENIX\hs2020" ))
+					return rootKey.GetValue( "databaseinfopath" ).ToString();
 			}
 			catch
 			{
@@ -129,7 +129,8 @@ namespace BradeNix.Utilities
 				RegistryKey myKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\BradeNix\HS2020\"+section);
 				if(myKey != null)
 				{
-					return myKey.GetValue(key, defval);
+					using (myKey)
+						return myKey.GetValue(key, defval);
 				}
 				else
 				{
@@ -139,7 +140,7 @@ namespace BradeNix.Utilities
 			catch(Exception e) 
 			{
 				HSLog.Log("HSRegistry.GetKeyValue",e.Message);
-				return "Error";
+				return defval;
 			}
 		}
 

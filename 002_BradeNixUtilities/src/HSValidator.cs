@@ -21,7 +21,7 @@ namespace BradeNix.Utilities
 
         public static bool IsValidAreaCode(string code)
         {
-            return Regex.IsMatch(code, @"[1-9][0-9][0-9]");
+            return Regex.IsMatch(code, @"^[1-9][0-9][0-9]$");
         }
 
         public static bool IsValidExchange(string code)
@@ -245,7 +245,7 @@ namespace BradeNix.Utilities
 
         public static bool IsValidAlphaNumberic(string setting, int minLength, int maxLength)
         {
-            return (setting.Length >= minLength) && (setting.Length <= maxLength) && Regex.IsMatch(setting, @"\w+");
+            return (setting.Length >= minLength) && (setting.Length <= maxLength) && Regex.IsMatch(setting, @"^\w+$");
         }
 
 
@@ -287,11 +287,11 @@ namespace BradeNix.Utilities
         }
         public static bool IsValidIpAddressWithPort(string ipAddress)
         {
-          if(Regex.IsMatch(ipAddress, (@"\d+.\d+.\d+.\d+:\d+")))
+          if(Regex.IsMatch(ipAddress, (@"^\d+\.\d+\.\d+\.\d+:[0-9]{1,5}$")))
             {
                 int index=ipAddress.IndexOf(":");
                 int port=Convert.ToInt32(ipAddress.Substring(index+1,ipAddress.Length-(index+1)));
-                if (port >= 1 && port <= 65534)
+                if (port >= 1 && port <= 65535)
                     return true;
             }   
             return false; 
@@ -301,7 +301,7 @@ namespace BradeNix.Utilities
         {
             if ((computerName.Length <= 0) ||
                 (computerName.Length > 15) ||
-                (!Regex.IsMatch(computerName, "-*[a-zA-Z]*[0-9]*")))
+                (!Regex.IsMatch(computerName, "^[-a-zA-Z0-9]+$")))
             {
                 return false;
             }
@@ -310,7 +310,7 @@ namespace BradeNix.Utilities
 
         public static bool IsValidAssemblyVersion(string version)
         {
-            return Regex.IsMatch(version, @"\d+.\d+.\d+.\d+");
+            return Regex.IsMatch(version, @"^\d+\.\d+\.\d+\.\d+$");
         }
 
         public class UserValidation

@@ -22,6 +22,9 @@ namespace BradeNix.Utilities
 				reg[c] = reg.Count;
 			reg['{']= reg.Count;
 			reg['}'] = reg.Count;
+			foreach( char c in Path.GetInvalidFileNameChars() )
+				if( !reg.ContainsKey(c) )
+					reg[c] = reg.Count;
 			return reg;
 		}
 

@@ -55,10 +55,13 @@ namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
             Assert.False(HSValidator.IsValidUserName("   "));
             Assert.False(HSValidator.IsValidUserName(new string('u', 256)));
             Assert.False(HSValidator.IsValidIpAddress("256.0.0.1"));
-            Assert.False(HSValidator.IsValidIpAddressWithPort("10.0.0.1:65535"));
+            Assert.True(HSValidator.IsValidIpAddressWithPort("10.0.0.1:65535"));
             Assert.False(HSValidator.IsValidIpAddressWithPort("10.0.0.1"));
+            Assert.False(HSValidator.IsValidIpAddressWithPort("10.0.0.1:80x"));
+            Assert.False(HSValidator.IsValidIpAddressWithPort("10.0.0.1:80808080808"));
             Assert.False(HSValidator.IsValidComputerName("A-COMPUTER-NAME-TOO-LONG"));
             Assert.False(HSValidator.IsValidComputerName(""));
+            Assert.False(HSValidator.IsValidComputerName("DEPOT PC1"));
             Assert.False(HSValidator.IsValidAssemblyVersion("1.2"));
             Assert.False(HSValidator.IsValidTextField("it's", 1, 20));
             Assert.False(HSValidator.IsValidTextField("too long", 1, 3));

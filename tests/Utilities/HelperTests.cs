@@ -60,6 +60,7 @@ namespace VelrelorDCEPlayer.Tests.BradeNixUtilities
             string encoded = ValidImageName.GetValidFileName("a{b", ".jpg");
             Assert.StartsWith("a{", encoded);
             Assert.EndsWith("}b.jpg", encoded);
+            Assert.DoesNotContain("/", ValidImageName.GetValidFileName("depot/driver1", ValidImageName.ImagesExtension));
             Assert.Equal(string.Empty, ValidImageName.GetValidFileName(null, ".jpg"));
         }
 
