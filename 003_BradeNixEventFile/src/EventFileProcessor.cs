@@ -856,12 +856,12 @@ namespace BradeNix.EventFile
 
         public bool IsRearVideoEnabled()
         {
-            return EvtcForm.RearCameraEnabled;
+            return EvtcForm == null ? RndxForm != null && VrweForm != null : EvtcForm.RearCameraEnabled;
         }
 
         public bool IsFrontVideoEnabled()
         {
-            return EvtcForm.FrontCameraEnabled;
+            return EvtcForm == null ? FndxForm != null && VfweForm != null : EvtcForm.FrontCameraEnabled;
         }
 
         public bool IsAuxiliaryVideoEnabled(AuxiliaryVideoOption auxiliaryVideoOption)
@@ -1065,7 +1065,7 @@ namespace BradeNix.EventFile
                 }
             }
 
-            return Convert.ToDecimal(strFirmwareVersion);
+            return Convert.ToDecimal(strFirmwareVersion, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public int GetFirstFrameTime()
@@ -1146,13 +1146,13 @@ namespace BradeNix.EventFile
                         {
                             foreach (var uGpsForm in uGpsFormList)
                             {
-                                gpsEntry = uGpsForm.Payloads.OrderBy(p => p.GetTimestamp()).First();
+                                gpsEntry = uGpsForm.Payloads.OrderBy(p => p.GetGpsTimestamp()).First();
                                 DateTime firstTime = gpsEntry.GetGpsTimestamp();
                                 if (firstTime < firstFrameTime)
                                 {
                                     firstFrameTime = firstTime;
                                 }
-                                gpsEntry = uGpsForm.Payloads.OrderBy(p => p.GetTimestamp()).Last();
+                                gpsEntry = uGpsForm.Payloads.OrderBy(p => p.GetGpsTimestamp()).Last();
                                 DateTime lastTime = gpsEntry.GetGpsTimestamp();
                                 if (lastTime > endFrameTime)
                                 {
@@ -2077,7 +2077,7 @@ namespace BradeNix.EventFile
         public DateTime GetTriggerFrameTimeStamp()
         {
             var triggerFrameTimeStamp = DateTime.MinValue;
-            var tempDiffTime = int.MaxValue;
+            var tempDiffTime = long.MaxValue;
             var cameraConfigType = GetCameraConfigType();
             var localTriggerTime = GetUTCEventTime();
 
@@ -2089,7 +2089,7 @@ namespace BradeNix.EventFile
                     foreach (var frameInfo in FndxForm.Payloads)
                     {
                         var span = frameInfo.Timestamp.Subtract(localTriggerTime);
-                        var absoluteDifference = (int)Math.Abs(span.Ticks);
+                        var absoluteDifference = Math.Abs(span.Ticks);
                         if (absoluteDifference < tempDiffTime)
                         {
                             triggerFrameTimeStamp = frameInfo.Timestamp;
@@ -2109,7 +2109,7 @@ namespace BradeNix.EventFile
                     foreach (var frameInfo in RndxForm.Payloads)
                     {
                         var span = frameInfo.Timestamp.Subtract(localTriggerTime);
-                        var absoluteDifference = (int)Math.Abs(span.Ticks);
+                        var absoluteDifference = Math.Abs(span.Ticks);
                         if (absoluteDifference < tempDiffTime)
                         {
                             triggerFrameTimeStamp = frameInfo.Timestamp;
@@ -2616,7 +2616,7 @@ namespace BradeNix.EventFile
 
         private int GetTriggerFrameRaw()
         {
-            var tempDiffTime = int.MaxValue;
+            var tempDiffTime = long.MaxValue;
 
             // default
             var triggerFrameNumber = 0;
@@ -2635,7 +2635,7 @@ namespace BradeNix.EventFile
                         if (frameInfo.PostProcess == PostProcessType.Delete || frameInfo.PostProcess == PostProcessType.Keep)
                         {
                             var span = frameInfo.Timestamp.Subtract(EvteForm.Payload.UtcTriggerTimeStamp);
-                            var timeDifference = (int)Math.Abs(span.Ticks);
+                            var timeDifference = Math.Abs(span.Ticks);
                             if (timeDifference < tempDiffTime)
                             {
                                 tempDiffTime = timeDifference;
@@ -2661,7 +2661,7 @@ namespace BradeNix.EventFile
                         if (frameInfo.PostProcess == PostProcessType.Delete || frameInfo.PostProcess == PostProcessType.Keep)
                         {
                             var span = frameInfo.Timestamp.Subtract(EvteForm.Payload.UtcTriggerTimeStamp);
-                            var timeDifference = (int)Math.Abs(span.Ticks);
+                            var timeDifference = Math.Abs(span.Ticks);
                             if (timeDifference < tempDiffTime)
                             {
                                 tempDiffTime = timeDifference;

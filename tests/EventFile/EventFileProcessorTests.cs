@@ -38,6 +38,16 @@ namespace VelrelorDCEPlayer.Tests.EventFile
                 Assert.Equal("SN-0001", file.GetSerialNumber());
                 Assert.Equal("SITE-7", file.GetSiteId());
                 Assert.Equal(4.12m, file.GetFirmwareVersion());
+                var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    Assert.Equal(4.12m, file.GetFirmwareVersion());                // a comma decimal separator
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
                 Assert.Equal(1234, file.GetFirmwareBuild());
                 Assert.Equal(5, file.GetSoftwareFeatures());
                 Assert.Equal("PST", file.GetTimeZoneTag());
@@ -267,6 +277,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
                 .Add("UAUI", Bytes(1, Trigger.AddSeconds(-2))).Add("UAUD", AudioBytes, 1).AddVkey().ToArray());
 
             Assert.Equal(CameraConfigType.BothActive, file.GetCameraConfigType());
+            Assert.True(file.IsFrontVideoEnabled());                               // no EVTC: from the video forms
+            Assert.True(file.IsRearVideoEnabled());
             Assert.Equal(100, file.GetFramePeriod());
             DateTime first, last;
             file.GetFirstLastFrameTime("UFVI", out first, out last);
