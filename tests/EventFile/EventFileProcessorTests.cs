@@ -291,7 +291,7 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.True(file.IsAudioEnabled());
             Assert.Equal(AudioBytes, file.GetRawAudioData());
 
-            Assert.Equal(284, file.GetForwardGForceData(true).Length);            // smoothed over 16 samples
+            Assert.Equal(285, file.GetForwardGForceData(true).Length);            // smoothed over 16 samples
             Assert.Equal(-1.0, file.GetLateralGForceData(true)[0]);               // lateral is -x: 256 counts, 1 g
             Assert.Equal(1, file.GetFormPayloadVersion("TFCE"));
 
@@ -307,14 +307,14 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             var frame = new byte[300];
             var builder = Legacy("DC2-00042")
                 .AddRaw("CAM1", Bytes(300u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, frame)).AddRaw("CAM1", Bytes(300u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, frame))
-                .AddRaw("CAM1", Bytes(10u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, new byte[10]))
+                .AddRaw("CAM1", Bytes(10u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, new byte[10])).AddRaw("CAM1", Bytes(100u, (byte) 0, (byte) 0, (byte) 0, (byte) 0, new byte[300]))
                 .AddRaw("AUD1", new byte[] { 0xFF, 0x7F, 0x00 }).AddRaw("GFWG", new byte[] { 5, 6 }).AddRaw("GFWG", new byte[] { 7 });
             using (var file = EventFileProcessorFactory.Open(builder.AddVkey().ToArray()))
             {
                 Assert.Equal("DC2-00042", file.GetSerialNumber());
                 Assert.Equal(0, file.GetFileVersion());
                 Assert.Equal(CameraConfigType.FrontActive, file.GetCameraConfigType());
-                Assert.Equal(2, file.GetNumberOfFrames2());                      // the short form holds no picture
+                Assert.Equal(2, file.GetNumberOfFrames2());                      // the short forms hold no picture
                 Assert.True(file.HasAudioData());
                 Assert.Equal(new short[] { 0, 0, short.MinValue }, file.GetAudioData());
                 Assert.Equal(0, file.GetFormPayloadVersion("AUD1"));

@@ -1,12 +1,14 @@
 /*
  * Tests of the form container and the first forms over files made with EventFileBuilder:
- * FormHeaders, data headers by file version, FVER, VKEY, EVTC, EVTE, FNDX/RNDX, VFWE/VRWE, GDAT.
+ * FormHeaders, data headers by file version, FVER, VKEY, EVTC, EVTE, FNDX/RNDX, VFWE/VRWE, AUD1, GDAT.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using BradeNix.EventFile.EnumTypes;
 using BradeNix.EventFile.InternalForms;
+using BradeNix.EventFile.InternalForms.AUD;
 using BradeNix.EventFile.InternalForms.EVTC;
 using BradeNix.EventFile.InternalForms.EVTE;
 using BradeNix.EventFile.InternalForms.FNDX;
@@ -113,6 +115,7 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.True(evtc.RearCameraEnabled);
             Assert.Equal(0.45m, evtc.FwdErraticThreshold);
             Assert.Equal(2.5m, evtc.ShockThreshold);
+            Assert.Equal(1.5m, evtc.ShockTForceThreshold);
             Assert.Equal("4.12", evtc.FirmwareVersion);
             Assert.Equal("PST", evtc.TimeZone);
 
@@ -132,7 +135,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         public void EvteGivesEventTypeTimeAndPrimaryTrigger()
         {
             var file = new EventFileBuilder(400).Add("EVTE", EvteXml(3, T0))
-                .Add("EVTE", EvteXml(2, T0, "<TriggerDetails><PrimaryTrigger>false</PrimaryTrigger><TriggerVersion>X</TriggerVersion></TriggerDetails>")).ToStream();
+                .Add("EVTE", EvteXml(2, T0, "<TriggerDetails><PrimaryTrigger>false</PrimaryTrigger><TriggerVersion>X</TriggerVersion></TriggerDetails>"))
+                .Add("EVTE", "<DC_EVENT><EVENT><TYPE>1</TYPE></EVENT></DC_EVENT>").ToStream();
             var headers = new FormHeaders(file);
             var evte = new EvteForm(headers["EVTE"][0], true);
             evte.Initialize(file);
@@ -146,6 +150,15 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.Contains("<TYPE>3</TYPE>", evte.FormXml);
             Assert.Equal(string.Empty, noPrimary.Payload.RPVersion);
             Assert.Equal(0, noPrimary.Payload.RPResultNode);
+            var noDate = new EvteForm(headers["EVTE"][2], true);
+            noDate.Initialize(file);
+            Assert.Equal(DateTime.MinValue, noDate.Payload.UtcTriggerTimeStamp);     // at UTC in every time zone
+
+            evte.Payload.UtcTriggerTimeStamp = T0.AddTicks(1234567);
+            var written = new System.IO.MemoryStream(evte.GetRawData());
+            var again = new EvteForm(new FormHeaders(written)["EVTE"][0], true);
+            again.Initialize(written);
+            Assert.Equal(T0.AddTicks(1234567), again.Payload.UtcTriggerTimeStamp);
         }
 
         [Fact]
@@ -189,6 +202,15 @@ namespace VelrelorDCEPlayer.Tests.EventFile
         }
 
         [Fact]
+        public void AudFormatThreeHoldsOneSamplePerTwoBytes()
+        {
+            var file = new EventFileBuilder(300).AddRaw("AUD1", Bytes((short) 1, (short) -2, (byte) 7)).ToStream();
+            var aud = Read(file, "AUD1", h => new AudForm(h, false) { AudioFormat = 3 });
+
+            Assert.Equal(new short[] { 1, -2 }, aud.AudioData);
+        }
+
+        [Fact]
         public void GdatFormsOfEachKind()
         {
             var file = new EventFileBuilder(400)
@@ -197,6 +219,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
                 .Add("GDAT", "FFR0100\nSN-1\nSITE-1\n<FacialRegPackage/>")
                 .Add("GDAT", "ERL0001\nSN-1\nSITE-1\n<Logs FWVersion=\"4.1\" FWBuild=\"7\"><Log ERLogType=\"S0000004\" LogDate=\"2024-05-06T07:08:09\" ParamDate=\"2024-05-06T07:08:09\" Param1=\"p1\"/></Logs>")
                 .Add("GDAT", "CPK0001\nSN-1\nSITE-2\nKEY")
+                .Add("GDAT", "SDR0100\nSN-1\nSITE-1\n<SmoothDriving/>")
+                .Add("GDAT", "SDR0100\nSN-1\nSITE-1\n<SmoothDriving><Segment SegmentStartTime=\"a\" LoggedTimeSeconds=\"20\"/></SmoothDriving>")
                 .ToStream();
             var forms = new FormHeaders(file)["GDAT"].Select(h => { var g = new GdatForm(h, true); g.Initialize(file); return g; }).ToArray();
 
@@ -210,6 +234,13 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.Equal(GdatFormType.CloudPublicKey, forms[4].FormType);
             Assert.Equal("SITE-2", forms[4].SiteId);
             Assert.Equal("KEY", forms[4].Data);
+            Assert.Equal(0, forms[5].Payload.SmoothDriving.CompareTo(forms[5].Payload.SmoothDriving));   // no Segment elements
+            Assert.True(forms[1].Payload.SmoothDriving.CompareTo(forms[6].Payload.SmoothDriving) < 0);
+            Assert.True(forms[6].Payload.SmoothDriving.CompareTo(forms[1].Payload.SmoothDriving) > 0);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { forms[3].Initialize(file); } finally { CultureInfo.CurrentCulture = culture; }
+            Assert.Equal(4.1m, forms[3].Payload.ErLogs.Single().FwVersion);
             Assert.Throws<HSException>(() => new GdatForm(new FormHeader("GDAT", 5), false).Initialize(new System.IO.MemoryStream(Encoding.ASCII.GetBytes("A\nB\nC"))));
         }
     }

@@ -1,6 +1,7 @@
 /*
  * Tests of the unified (U*) forms, TFCE, TELE and WARN, and of the transforms that turn the U*
- * forms into the forms the readers use, over files made with EventFileBuilder.
+ * forms into the forms the readers use, over files made with EventFileBuilder, and the telematic
+ * values (coordinates, vehicle speed) they give.
  */
 using System;
 using System.Linq;
@@ -66,7 +67,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             var tfce = ReadRebuilt(uacc.TransformToTfceStream(uacl), "TFCE", h => new TfceForm(h, true));
 
             Assert.Equal(1, tfce.PayloadVersion);
-            Assert.Equal(2, tfce.Payloads.Count);                   // 16-sample moving average
+            Assert.Equal(3, tfce.Payloads.Count);                   // 16-sample moving average, the last sample's included
+            Assert.Equal(T0.AddMilliseconds(170), tfce.Payloads[2].Timestamp);
             var first = tfce.Payloads[0];
             Assert.Equal(200m - 10m, first.XAxis);                   // -z, in hundredths of g, less the level
             Assert.Equal(-100m - 20m, first.YAxis);                  // -x
@@ -138,6 +140,19 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.Equal(75, vnet[3].VnetBrakePositionPercentage);
             Assert.Null(vnet[3].VnetSpeed);
             Assert.Null(UgpsUvntToTeleTransforms.TransformUgpsUvntToTeleStream(null, null));
+        }
+
+        [Fact]
+        public void CoordinateTextAndVehicleSpeedValues()
+        {
+            Assert.Equal(45.508333, new CoordinateStructure("4530.50000", "N", "00730.5", "W").LatitudeDecimalDegrees(), 6);
+            Assert.Equal(-7.508333, new CoordinateStructure("4530.50000", "N", "00730.5", "W").LongitudeDecimalDegrees(), 6);
+
+            var metric = new TelematicVnetSpeed();
+            var imperial = new TelematicVnetSpeed { Type = SpeedUnitType.Imperial, SpeedKph = 50 };
+            metric.SetSpeed(SpeedUnitType.Metric, 50);
+            Assert.Equal(metric, imperial);
+            Assert.Equal(metric.GetHashCode(), imperial.GetHashCode());
         }
 
         [Fact]

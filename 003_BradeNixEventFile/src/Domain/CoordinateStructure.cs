@@ -57,15 +57,16 @@ namespace BradeNix.EventFile.Domain
                 longtgeographyMiniute = longit.Substring(2, 2);
             }
 
-            // Everything after the dot is taken as text and read as a whole integer below.
+            // Everything after the dot is taken as text, read as a whole integer below and scaled
+            // by its digit count, so "5" and "50000" are both half a minute.
             var latminiute = lat.Substring(lat.IndexOf(".", StringComparison.Ordinal) + 1,
                 lat.Length - lat.IndexOf(".", StringComparison.Ordinal) - 1);
 
             var longminiute = longit.Substring(longit.IndexOf(".", StringComparison.Ordinal) + 1,
                 longit.Length - longit.IndexOf(".", StringComparison.Ordinal) - 1);
 
-            var latMinute = 0.006*Convert.ToInt32(latminiute);
-            var longMinute = 0.006*Convert.ToInt32(longminiute);
+            var latMinute = 0.006*Convert.ToInt32(latminiute)*Math.Pow(10, 4 - latminiute.Length);
+            var longMinute = 0.006*Convert.ToInt32(longminiute)*Math.Pow(10, 4 - longminiute.Length);
 
             string latn = nsIndic;
             string longe = ewIndic;

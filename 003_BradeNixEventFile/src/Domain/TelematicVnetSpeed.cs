@@ -75,9 +75,8 @@ namespace BradeNix.EventFile.Domain
         {
             unchecked
             {
-                // Type is cast to int and mixed with the speed hash; unchecked, so the multiply
-                // wraps on overflow.
-                return ((int) Type*397) ^ SpeedKph.GetHashCode();
+                // Only the speed hash, as only SpeedKph decides equality; the Type tag is left out.
+                return SpeedKph.GetHashCode();
             }
         }
 

@@ -77,7 +77,7 @@ namespace BradeNix.EventFile.Transforms
             }
 
             var smoothedForces = new List<ITfceFormPayload>();
-            for (var i = MovingAverageSamples - 1; i < rawPayloads.Count - 1; i++)
+            for (var i = MovingAverageSamples - 1; i < rawPayloads.Count; i++)
             {
                 int start = i - MovingAverageSamples + 1;
                 ITfceFormPayload currentPayload = rawPayloads[i];

@@ -29,11 +29,11 @@ namespace BradeNix.EventFile.InternalForms.AUD
         {
             using (var br = new BinaryReader(new MemoryStream(payload)))
             {
-                // There is one slot per payload byte. Any format other than 1, 2 or 3 leaves every
-                // slot zero.
-                AudioData = new short[payload.Length];
+                // There is one slot per payload byte, or per two bytes in format 3 (an odd last
+                // byte is left out). Any format other than 1, 2 or 3 leaves every slot zero.
+                AudioData = new short[AudioFormat == 3 ? payload.Length / 2 : payload.Length];
 
-                for (var i = 0; i < payload.Length; i++)
+                for (var i = 0; i < AudioData.Length; i++)
                 {
                     switch (AudioFormat)
                     {
@@ -46,7 +46,7 @@ namespace BradeNix.EventFile.InternalForms.AUD
                             AudioData[i] = MuLawToLinear(br.ReadByte());
                             break;
                         case 3:
-                            AudioData[i++] = br.ReadInt16();
+                            AudioData[i] = br.ReadInt16();
                             break;
                     }
                 }

@@ -38,9 +38,9 @@ namespace BradeNix.EventFile.InternalForms.CAM
                 Reserved1 = br.ReadByte();
                 Reserved2 = br.ReadByte();
                 Reserved3 = br.ReadByte();
-                // Reads DataLength bytes. ReadBytes returns fewer if the payload ends first, so
+                // Reads CamDataLength bytes. ReadBytes returns fewer if the payload ends first, so
                 // Data never runs past the payload.
-                Data = br.ReadBytes((int) DataLength);
+                Data = br.ReadBytes((int) CamDataLength);
             }
 
             // Any Data shorter than 200 bytes is treated as carrying no video; for example, 150

@@ -15,7 +15,7 @@ namespace BradeNix.EventFile.InternalForms.EVTC
 {
     /// <summary>
     /// One instance serves one document, with one cache field per property. The two Shock threshold
-    /// properties share a node path, and each has its own cache.
+    /// properties read TRIGGER/HS/SHOCK and TRIGGER/SHOCK/TFORCE, each with its own cache.
     /// </summary>
     internal class EvtcFormPayloadV1:IEvtcFormPayload
     {
@@ -738,7 +738,7 @@ namespace BradeNix.EventFile.InternalForms.EVTC
             {
                 if (_shockTForceThreshold == null)
                 {
-                    var node = _document.SelectSingleNode("//DC_CONFIG/TRIGGER/HS/SHOCK");
+                    var node = _document.SelectSingleNode("//DC_CONFIG/TRIGGER/SHOCK/TFORCE");
                     if (node != null)
                     {
                         _shockTForceThreshold = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
@@ -750,7 +750,7 @@ namespace BradeNix.EventFile.InternalForms.EVTC
             {
                 _shockTForceThreshold = value;
 
-                var node = _document.SelectSingleNode("//DC_CONFIG/TRIGGER/HS/SHOCK");
+                var node = _document.SelectSingleNode("//DC_CONFIG/TRIGGER/SHOCK/TFORCE");
                 if (node != null)
                 {
                     node.InnerText = value.ToString(CultureInfo.InvariantCulture);
@@ -767,8 +767,8 @@ namespace BradeNix.EventFile.InternalForms.EVTC
                     var node = _document.SelectSingleNode("//DC_CONFIG/TRIGGER/HS/SHOCK");
                     if (node != null)
                     {
-                        // Uses the same node, parsing and formatting as ShockTForceThreshold, with
-                        // its own cache field.
+                        // Same parsing and formatting as ShockTForceThreshold, which reads
+                        // TRIGGER/SHOCK/TFORCE instead.
                         _shockThreshold = Convert.ToDecimal(node.InnerText, CultureInfo.InvariantCulture);
                     }
                 }

@@ -155,9 +155,9 @@ namespace BradeNix.EventFile.InternalForms.EVTE
             if (_triggerTimeOffset == null)
             {
                 var nNode = _document.SelectSingleNode("//DC_EVENT/EVENT/DATE");
-                // DATE is parsed with the invariant culture; without the node, the offset is built
-                // from DateTime.MinValue.
-                _triggerTimeOffset = nNode != null ? DateTimeOffset.Parse(nNode.InnerText, CultureInfo.InvariantCulture) : new DateTimeOffset(DateTime.MinValue);
+                // DATE is parsed with the invariant culture; without the node, the offset is
+                // DateTime.MinValue at UTC.
+                _triggerTimeOffset = nNode != null ? DateTimeOffset.Parse(nNode.InnerText, CultureInfo.InvariantCulture) : new DateTimeOffset(DateTime.MinValue, TimeSpan.Zero);
 
             }
             return _triggerTimeOffset.Value;
@@ -167,9 +167,9 @@ namespace BradeNix.EventFile.InternalForms.EVTE
             var nNode = _document.SelectSingleNode("//DC_EVENT/EVENT/DATE");
             if (nNode != null)
             {
-                // Written in the invariant culture's general month/day/year time format, without
-                // an offset.
-                nNode.InnerText = triggerTime.ToString(CultureInfo.InvariantCulture);
+                // Written in the round-trip format with its offset and every tick, which the
+                // getter's DateTimeOffset.Parse reads back unchanged.
+                nNode.InnerText = new DateTimeOffset(triggerTime).ToString("o", CultureInfo.InvariantCulture);
                 // new DateTimeOffset follows the value's Kind: Utc gives a zero offset, and Local
                 // or Unspecified gives the machine's offset, which drives both timestamp getters.
                 _triggerTimeOffset = new DateTimeOffset(triggerTime);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using BradeNix.EventFile.Domain;
@@ -53,10 +54,16 @@ namespace BradeNix.EventFile.InternalForms.GDAT
             }
 
             var elapsedTime = DateTime.UtcNow;
-            DateTime.TryParse(logDateAttribute.Value, out elapsedTime);
+            if (!DateTime.TryParse(logDateAttribute.Value, out elapsedTime))
+            {
+                elapsedTime = DateTime.UtcNow;
+            }
 
             var paramDate = DateTime.UtcNow;
-            DateTime.TryParse(paramDateAttribute.Value, out paramDate);
+            if (!DateTime.TryParse(paramDateAttribute.Value, out paramDate))
+            {
+                paramDate = DateTime.UtcNow;
+            }
 
             var p1 = logNode.Attributes["Param1"] != null ? logNode.Attributes["Param1"].Value : null;
             var p2 = logNode.Attributes["Param2"] != null ? logNode.Attributes["Param2"].Value : null;
@@ -97,7 +104,7 @@ namespace BradeNix.EventFile.InternalForms.GDAT
             var fwVersionAttribute = logsNode.Attributes["FWVersion"];
             if (fwVersionAttribute != null)
             {
-                decimal.TryParse(fwVersionAttribute.Value, out fwVersion);
+                decimal.TryParse(fwVersionAttribute.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out fwVersion);
             }
 
             // FW Build

@@ -22,12 +22,14 @@ namespace BradeNix.EventFile.InternalForms.GDAT
         public int CompareTo(SmoothDriving other)
         {
             var result = 0;
+            var segments = _segmentField ?? new SmoothDrivingSegment[0];
+            var otherSegments = other._segmentField ?? new SmoothDrivingSegment[0];
 
-            if (_segmentField.Length == other._segmentField.Length)
+            if (segments.Length == otherSegments.Length)
             {
-                for (var i = 0; i < _segmentField.Length; i++)
+                for (var i = 0; i < segments.Length; i++)
                 {
-                    var findingResult = this._segmentField[i].CompareTo(other._segmentField[i]);
+                    var findingResult = segments[i].CompareTo(otherSegments[i]);
 
                     if (findingResult != 0)
                     {
@@ -38,7 +40,7 @@ namespace BradeNix.EventFile.InternalForms.GDAT
             }
             else
             {
-                result = 1;
+                result = segments.Length.CompareTo(otherSegments.Length);
             }
 
             return result;

@@ -637,117 +637,117 @@ namespace BradeNix.EventFile.InternalForms.GDAT
         {
             if (this._segmentStartTimeField != other._segmentStartTimeField)
             {
-                return 1;
+                return string.CompareOrdinal(this._segmentStartTimeField, other._segmentStartTimeField);
             }
 
             if (this._segmentEndTimeField != other._segmentEndTimeField)
             {
-                return 1;
+                return string.CompareOrdinal(this._segmentEndTimeField, other._segmentEndTimeField);
             }
 
             if (this._loggedTimeSecondsField != other._loggedTimeSecondsField)
             {
-                return 1;
+                return this._loggedTimeSecondsField.CompareTo(other._loggedTimeSecondsField);
             }
 
             if (this._timeInGreenSecondsField != other._timeInGreenSecondsField)
             {
-                return 1;
+                return this._timeInGreenSecondsField.CompareTo(other._timeInGreenSecondsField);
             }
 
             if (this._timeInYellowSecondsField != other._timeInYellowSecondsField)
             {
-                return 1;
+                return this._timeInYellowSecondsField.CompareTo(other._timeInYellowSecondsField);
             }
 
             if (this._timeInRedSecondsField != other._timeInRedSecondsField)
             {
-                return 1;
+                return this._timeInRedSecondsField.CompareTo(other._timeInRedSecondsField);
             }
 
             if (this._meanSpeedKmhField != other._meanSpeedKmhField)
             {
-                return 1;
+                return this._meanSpeedKmhField.CompareTo(other._meanSpeedKmhField);
             }
 
             if (this._maneuverTimeSecondsField != other._maneuverTimeSecondsField)
             {
-                return 1;
+                return this._maneuverTimeSecondsField.CompareTo(other._maneuverTimeSecondsField);
             }
 
             if (this._maneuverMeanLtfField != other._maneuverMeanLtfField)
             {
-                return 1;
+                return this._maneuverMeanLtfField.CompareTo(other._maneuverMeanLtfField);
             }
 
             if (this._maneuverMaxLtfField != other._maneuverMaxLtfField)
             {
-                return 1;
+                return this._maneuverMaxLtfField.CompareTo(other._maneuverMaxLtfField);
             }
 
             if (this._fwdAccelMeanCgField != other._fwdAccelMeanCgField)
             {
-                return 1;
+                return this._fwdAccelMeanCgField.CompareTo(other._fwdAccelMeanCgField);
             }
 
             if (this._fwdAccelMaxCgField != other._fwdAccelMaxCgField)
             {
-                return 1;
+                return this._fwdAccelMaxCgField.CompareTo(other._fwdAccelMaxCgField);
             }
 
             if (this._brakingMeanCgField != other._brakingMeanCgField)
             {
-                return 1;
+                return this._brakingMeanCgField.CompareTo(other._brakingMeanCgField);
             }
 
             if (this._brakingMaxCgField != other._brakingMaxCgField)
             {
-                return 1;
+                return this._brakingMaxCgField.CompareTo(other._brakingMaxCgField);
             }
 
             if (this._corneringMeanCgField != other._corneringMeanCgField)
             {
-                return 1;
+                return this._corneringMeanCgField.CompareTo(other._corneringMeanCgField);
             }
 
             if (this._corneringMaxCgField != other._corneringMaxCgField)
             {
-                return 1;
+                return this._corneringMaxCgField.CompareTo(other._corneringMaxCgField);
             }
 
             if (this._maneuverStdDevLtfField != other._maneuverStdDevLtfField)
             {
-                return 1;
+                return this._maneuverStdDevLtfField.CompareTo(other._maneuverStdDevLtfField);
             }
 
             if (this._fwdAccelStdDevCgField != other._fwdAccelStdDevCgField)
             {
-                return 1;
+                return this._fwdAccelStdDevCgField.CompareTo(other._fwdAccelStdDevCgField);
             }
 
             if (this._brakingStdDevCgField != other._brakingStdDevCgField)
             {
-                return 1;
+                return this._brakingStdDevCgField.CompareTo(other._brakingStdDevCgField);
             }
 
             if (this._corneringStdDevCgField != other._corneringStdDevCgField)
             {
-                return 1;
+                return this._corneringStdDevCgField.CompareTo(other._corneringStdDevCgField);
             }
 
             if (this._speedStdDevKmhField != other._speedStdDevKmhField)
             {
-                return 1;
+                return this._speedStdDevKmhField.CompareTo(other._speedStdDevKmhField);
             }
 
             if (this._segmentEndTimeField != other._segmentEndTimeField)
             {
-                return 1;
+                return string.CompareOrdinal(this._segmentEndTimeField, other._segmentEndTimeField);
             }
 
             if (this._timeZoneField != other._timeZoneField)
             {
-                return 1;
+                return string.CompareOrdinal(this._timeZoneField, other._timeZoneField);
             }
 
             return 0;
