@@ -27,6 +27,7 @@ namespace EvveVan
    {
       public DescriptionInfo()
       {
+         DescriptionLines = new List<DescriptionLineInfo>();
       }
       [XmlText]
       public string DescriptionText
@@ -44,7 +45,7 @@ namespace EvveVan
       {
          get
          {
-            string lineString = DescriptionText;
+            string lineString = DescriptionText ?? "";
             if( DescriptionLines != null && DescriptionLines.Count > 0 )
             {
                lineString = "";

@@ -92,7 +92,7 @@ namespace Updater
         private void WorkerThread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Error / timeout
-            if (e.Cancelled == true)
+            if (e.Cancelled == true || e.Error != null)
             {
                 return;
             }

@@ -22,8 +22,10 @@ namespace EvveVan
         }
         private void hl_ShowDetails_Click(object sender, RoutedEventArgs e)
         {
-            var detailsForm = new UpdateDetailsForm(this.ApplicationData, this.UpdateData);
-            detailsForm.ShowDialog();
+            using (var detailsForm = new UpdateDetailsForm(this.ApplicationData, this.UpdateData))
+            {
+                detailsForm.ShowDialog();
+            }
         }
 
         private void btn_Close_Click(object sender, RoutedEventArgs e)

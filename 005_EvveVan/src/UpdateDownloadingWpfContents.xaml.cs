@@ -69,7 +69,7 @@ namespace EvveVan
             {
                 throw new Exception("Not Enough Parameters");
             }
-            if (VelrelorHasher.HashFile(args[0], VelrelorHashTypes.MD5) == args[1])
+            if (string.Equals(VelrelorHasher.HashFile(args[0], VelrelorHashTypes.MD5), args[1], StringComparison.OrdinalIgnoreCase))
             {
                 e.Result = System.Windows.Forms.DialogResult.OK;
             }

@@ -184,8 +184,9 @@ namespace EvveVan
         /// <returns></returns>
         public static string FormatVersionWithBuild(Version verisionIn)
         {
+            int buildValue = verisionIn.Build < 0 ? 0 : verisionIn.Build;
             int lastValue = verisionIn.Revision < 0 ? 0 : verisionIn.Revision;
-            return verisionIn.ToString(3) + @" Build " + lastValue.ToString();
+            return new Version(verisionIn.Major, verisionIn.Minor, buildValue).ToString() + @" Build " + lastValue.ToString();
         }
 
         /// <summary>
@@ -241,7 +242,7 @@ namespace EvveVan
                 }
 
                 //Converting last string to stream
-                myStream = new MemoryStream(Encoding.ASCII.GetBytes(element.ToString()));
+                myStream = new MemoryStream(Encoding.UTF8.GetBytes(element.ToString()));
 
                 // Serialize to the object -
                 // This will go through the structure of the response.xml file and auto-fill

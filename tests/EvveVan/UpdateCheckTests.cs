@@ -82,6 +82,20 @@ namespace VelrelorDCEPlayer.Tests.Updates
             string feed = Feed("updates.xml", Update("TalriTo", "1.2.0.5", "<description>Fixes\\r\\nFaster export</description>"));
 
             Assert.Equal("Fixes\r\nFaster export", Check(new TestApp(feed)).Description);
+            Assert.Equal("", Check(new TestApp(Feed("bare.xml", Update("TalriTo", "1.2.0.5")))).Description);
+
+            VelrelorUpdateInfo info = new VelrelorUpdateInfo();
+            info.Description = "Fixes\nFaster export";
+            Assert.Equal("Fixes\r\nFaster export\r\n", info.Description);
+        }
+
+        [Fact]
+        public void WorkerErrorEndsTheCheckQuietly()
+        {
+            MethodInfo completed = typeof(Updater.EvveVan).GetMethod("WorkerThread_RunWorkerCompleted", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            completed.Invoke(new Updater.EvveVan(new TestApp(server.BaseUri + "updates.xml")),
+                new object[] { null, new System.ComponentModel.RunWorkerCompletedEventArgs(null, new WebException("unreachable"), false) });
         }
 
         [Fact]
