@@ -96,7 +96,7 @@ namespace Velrelor.DCE.Player
             var numberOfDataPoints = (int)totalEventMilliseconds / TimeWidthMilliseconds + additionalPoints;
             interpolatedValues = new double[numberOfDataPoints];
 
-            if (gpsIn.Length != GpsTimestamps.Length) { return false; }
+            if (gpsIn.Length != GpsTimestamps.Length || gpsIn.Length == 0) { return false; }
             if (numberOfDataPoints <= 1)
             {
                 return false;
@@ -155,7 +155,7 @@ namespace Velrelor.DCE.Player
             var numberOfDataPoints = (int)totalEventMilliseconds / TimeWidthMilliseconds + additionalPoints;
             interpolatedValues = new bool[numberOfDataPoints];
 
-            if (gpsIn.Length != GpsTimestamps.Length) { return false; }
+            if (gpsIn.Length != GpsTimestamps.Length || gpsIn.Length == 0) { return false; }
             if (numberOfDataPoints <= 1)
             {
                 return false;
@@ -214,7 +214,7 @@ namespace Velrelor.DCE.Player
             var numberOfDataPoints = (int)totalEventMilliseconds / TimeWidthMilliseconds + additionalPoints;
             interpolatedValues = new DateTime[numberOfDataPoints];
 
-            if (gpsIn.Length != GpsTimestamps.Length) { return false; }
+            if (gpsIn.Length != GpsTimestamps.Length || gpsIn.Length == 0) { return false; }
             if (numberOfDataPoints <= 1)
             {
                 return false;
@@ -272,7 +272,7 @@ namespace Velrelor.DCE.Player
             var numberOfDataPoints = (int)totalEventMilliseconds / timeWidthMilliseconds + additionalPoints;
             calibratedForces = new double[numberOfDataPoints];
 
-            if (gForceStamps.Length != forces.Length)
+            if (gForceStamps.Length != forces.Length || forces.Length == 0)
             {
                 return false;
             }
@@ -333,7 +333,7 @@ namespace Velrelor.DCE.Player
             var numberOfDataPoints = (int)totalEventMilliseconds / timeWidthMilliseconds + additionalPoints;
             calibratedForces = new DateTime[numberOfDataPoints];
 
-            if (numberOfDataPoints <= 1)
+            if (numberOfDataPoints <= 1 || gForceStamps.Length == 0)
             {
                 return false;
             }

@@ -207,7 +207,7 @@ namespace Velrelor.DCE.Player
             if (IsDc3p())
             {
                 // the 3P will always set the Forward video as the primary video unless there is no Forward video
-                BindToForwardVideo = (forwardVideoStart < rearVideoStart) || !hasRearFacingVideo;
+                BindToForwardVideo = (hasSingleCameraVideo && forwardVideoStart < rearVideoStart) || !hasRearFacingVideo;
             }
             else
             {

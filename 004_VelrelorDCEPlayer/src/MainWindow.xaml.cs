@@ -351,7 +351,7 @@ namespace Velrelor.DCE.Player
                 PositionMetadataInfo posInfo = dceInfo.PositionData;
                 this._currentLatitude = this._currentLongitude = 0;
 
-                if (posInfo != null && posInfo.SpeedMph != null && posInfo.SpeedKph != null && posInfo.Heading != null && posInfo.Latitude != null && posInfo.Longitude != null)
+                if (posInfo != null && posInfo.DataPoints > 0 && posInfo.SpeedMph != null && posInfo.SpeedKph != null && posInfo.Heading != null && posInfo.Latitude != null && posInfo.Longitude != null)
                 {
                     int numberOfPositionDataPoints = posInfo.DataPoints;
                     int positionIndex = (int)(numberOfPositionDataPoints * currentAdxlPositionScalar); // may end up an index one past the end of the array
@@ -767,7 +767,7 @@ namespace Velrelor.DCE.Player
             if (this._players.DceInfo.PositionData != null)
             {
                 dataSpeed = this._players.DceInfo.PositionData.SpeedMph;
-                this.pl_speedLine.Points = this.PlotPoints(dataSpeed.Select(d => (double?)d).ToArray(), xRangeMax, xRangeMin, yRangeMax, yRangeMin, this._appOptions.MinSpeedYScale);
+                this.pl_speedLine.Points = this.PlotPoints(dataSpeed?.Select(d => (double?)d).ToArray(), xRangeMax, xRangeMin, yRangeMax, yRangeMin, this._appOptions.MinSpeedYScale);
             }
 
             //clear any existing plot lines we've dynamically added to the accel chart above and below the Xaxis
@@ -906,6 +906,7 @@ namespace Velrelor.DCE.Player
                 double dataXMax = data.Length - 1;
                 double dataYMax = data.Max() ?? 0;
                 if (dataYMax < minYScale) dataYMax = minYScale;
+                if (dataYMax == 0) dataYMax = 1; // an all-zero series lies on the axis
                 double dataYMin = 0;
                 double xScale = (sceenXMax - screenXMin) / (dataXMax - dataXMin);
                 double yScale = (screenYMin - screenYMax) / (dataYMax - dataYMin);
@@ -1170,7 +1171,7 @@ namespace Velrelor.DCE.Player
 
             if ((lat != 0) && (lon != 0))
             {
-                string url = string.Format(this._appOptions.MapLookupUrlTemplate, lat, lon);
+                string url = string.Format(System.Globalization.CultureInfo.InvariantCulture, this._appOptions.MapLookupUrlTemplate, lat, lon);
                 Process.Start(url);
             }
         }

@@ -111,7 +111,7 @@ namespace Velrelor.DCE.Player
         }
 
         /// <summary>
-        /// Will iterate the set of times that are passed in, comparing each one (minus the applied offset) to the match time (minus the offset).  The time that is closest to matchTime, is the 
+        /// Will iterate the set of times that are passed in, comparing each one to the match time (minus the applied offset).  The time that is closest to matchTime, is the 
         /// zero based offset that is returned from the function.
         /// </summary>
         /// <param name="dateTimeSet"></param>
@@ -126,7 +126,7 @@ namespace Velrelor.DCE.Player
             int i = 0;
             foreach (var dateTime in dateTimeSet)
             {
-                var newDiff = matchTime.AddHours(hourOffsetBias) - dateTime.AddHours(hourOffsetBias);
+                var newDiff = matchTime.AddHours(-hourOffsetBias) - dateTime;
                 if (newDiff < TimeSpan.Zero)
                     newDiff = -newDiff;
                 if (newDiff < diff)

@@ -168,6 +168,23 @@ namespace VelrelorDCEPlayer.Tests.Player
         }
 
         [Fact]
+        public void Dc3pWithOnlyRearVideo()
+        {
+            var start = EventFileBuilder.Trigger.AddSeconds(-2);
+            var processor = Load(Write(new EventFileBuilder(302).Add("EVTC", EventFileBuilder.EvtcXml(frameRate: 1000, preTrigger: 2, postTrigger: 1).Replace("<FRONT_ENABLE>1", "<FRONT_ENABLE>0").Replace("<AUDIO_ENABLE>1", "<AUDIO_ENABLE>0"))
+                .Add("EVTE", EventFileBuilder.EvteXml(3, EventFileBuilder.Trigger)).Add("RNDX", EventFileBuilder.Index(start, 30, true))
+                .Add("VRWE", MediaTool.Video(MediaTool.Mpeg4Part2))));
+            var dceInfo = processor.DceInfo;
+            Assert.True(dceInfo != null, processor.ProcessorStatus.ErrorMessage);
+
+            Assert.False(dceInfo.BindToForwardVideo);                       // bound to the rear video, the only one
+            Assert.Equal(start, dceInfo.EventVideoStartUtc);
+            Assert.Equal(-2000, dceInfo.FirstFrameOffsetFromTriggerMs);
+            Assert.Equal(30, dceInfo.NumberOfFrames);
+            Assert.Equal(3.0, MediaTool.Duration(dceInfo.MediaVRWE.LocalPath), 1);
+        }
+
+        [Fact]
         public void ExportsASingleViewAndBothViews()
         {
             var black = "color=c=black:size=640x480:rate=15";

@@ -85,6 +85,12 @@ namespace VelrelorDCEPlayer.Tests.Player
             Assert.Equal(41 / 1.609344, positions.SpeedMph[0], 3);
             Assert.Equal(start.AddMilliseconds(500), positions.TimeStamps[0]);
             Assert.Equal("EAST", PositionMetadataInfo.HeadingToText(positions.Heading[0], positions.HeadingValid[0]));
+
+            var shifted = PositionMetadata.GetPositionData(gps, start.AddHours(1).AddMilliseconds(400), start.AddHours(1).AddMilliseconds(2100), 1);   // GPS an hour behind the video
+            Assert.Equal(4, shifted.DataPoints);
+            Assert.Equal(32.7001, shifted.Latitude[0], 6);
+
+            Assert.False(new PositionMetadataInfo(0).InterpolateAll(start, 3000));      // no GPS samples
         }
 
         [Fact]
