@@ -7,8 +7,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Serialization;
 using Velrelor.DCE.Player;
 using Velrelor.DCE.Player.Media;
+using Velrelor.DCE.Player.XML.EVTC;
 using VelrelorDCEPlayer.Tests.EventFile;
 using Xunit;
 
@@ -190,6 +192,9 @@ namespace VelrelorDCEPlayer.Tests.Player
             var black = "color=c=black:size=640x480:rate=15";
             var dceInfo = Load(Write(EventFileBuilder.StandardEvent(MediaTool.Video(MediaTool.H264, black), MediaTool.Video(MediaTool.H264, black),
                 MediaTool.Audio(MediaTool.Ogg), evtcXml: EventFileBuilder.EvtcXml(frameRate: 1500, preTrigger: 2, postTrigger: 1)))).DceInfo;
+            // a logo that shows (the one shipped is a clear placeholder); the export asks for none
+            File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "SupportFiles", "logo_mark.png"),
+                MediaTool.Video("-frames:v 1 -c:v png -f image2", "color=c=white:size=64x64"));
 
             foreach (var exportType in new[] { ExportThumbnailInfo.ThumbnailType.Outside, ExportThumbnailInfo.ThumbnailType.Both })
             {
@@ -201,11 +206,19 @@ namespace VelrelorDCEPlayer.Tests.Player
                 Assert.Equal("15/1", MediaTool.Probe(export, "stream=r_frame_rate"));
                 Assert.Equal(exportType == ExportThumbnailInfo.ThumbnailType.Both ? "1280" : "640", MediaTool.Probe(export, "stream=width"));
                 Assert.Equal("352", MediaTool.Probe(export, "stream=height"));
-                Assert.True(MediaTool.BottomBrightness(export) > 128);          // the burned-in text on black video
+                Assert.True(MediaTool.Brightness(export) > 128);          // the burned-in text on black video
+                Assert.True(MediaTool.Brightness(export, "64:64:15:15") < 64);  // and no logo
             }
             var subtitles = File.ReadAllText(Path.Combine(_options.VideoCachePath, "subtitle.srt"));
             Assert.Contains("FWD:  1.20 LAT:  0.05 Time:  0.01 Speed: 45.00 ", subtitles);     // the speed in the unit of the region
             Assert.Contains("Event Occurrence: 2024-05-06 07:08 ", subtitles);
+        }
+
+        [Fact]
+        public void AProgramWritingToStandardOutputCompletes()
+        {
+            // 3 s of raw 640x480 video to standard output, far more than a pipe holds
+            new FfmpegSupport(_options).LaunchProgram("-v error -f lavfi -i testsrc=size=640x480:rate=10 -t 3 -f rawvideo -", 20000);
         }
 
         [Fact]
@@ -218,6 +231,11 @@ namespace VelrelorDCEPlayer.Tests.Player
             Assert.Equal(new[] { ExportThumbnailInfo.ThumbnailType.Outside, ExportThumbnailInfo.ThumbnailType.Inside, ExportThumbnailInfo.ThumbnailType.Both }, thumbnails.Select(t => t.Type).ToArray());
             Assert.All(thumbnails, t => Assert.Equal("mjpeg", MediaTool.Probe(t.ThumbnailPath, "stream=codec_name")));
             Assert.Equal("320", MediaTool.Probe(thumbnails[2].RightThumbnailPath, "stream=width"));   // half of each view side by side
+
+            // EVTC data with only the interior camera's section gives that section's rate
+            dceInfo.EvtcData = (EvtcInfo) new XmlSerializer(typeof(EvtcInfo)).Deserialize(new StringReader(EventFileBuilder.EvtcXml(frameRate: 1500).Replace("VIDEO>", "VIDEO_INT>")));
+            var video = new PrepareAV(_options, dceInfo.EventFile, dceInfo.DceFileName, dceInfo).PrepareVideoFile("VFWE");
+            Assert.Equal("15/1", MediaTool.Probe(video, "stream=r_frame_rate"));
         }
 
         [Fact]

@@ -33,14 +33,15 @@ namespace VelrelorDCEPlayer.Tests.Player
         }
 
         /// <summary>
-        /// The brightest luma in the bottom 40 rows of the video's frame at 1 s.
+        /// The brightest luma in a crop (w:h:x:y; the bottom 40 rows unless given) of the video's
+        /// frame at 1 s.
         /// </summary>
-        public static int BottomBrightness(string path)
+        public static int Brightness(string path, string crop = "iw:40:0:ih-40")
         {
             var strip = Path.GetTempFileName();
             try
             {
-                Run("ffmpeg", "-v error -y -ss 1 -i \"" + path + "\" -vf crop=iw:40:0:ih-40 -frames:v 1 -f rawvideo -pix_fmt gray \"" + strip + "\"");
+                Run("ffmpeg", "-v error -y -ss 1 -i \"" + path + "\" -vf crop=" + crop + " -frames:v 1 -f rawvideo -pix_fmt gray \"" + strip + "\"");
                 var max = 0;
                 foreach (var luma in File.ReadAllBytes(strip)) max = Math.Max(max, luma);
                 return max;

@@ -4,6 +4,7 @@
  * model.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml.Serialization;
 using BradeNix.EventFile;
@@ -116,6 +117,23 @@ namespace VelrelorDCEPlayer.Tests.Player
             Assert.Equal("SOUTH", PositionMetadataInfo.HeadingToText(positions.Heading[1], positions.HeadingValid[1]));
             Assert.Equal("SOUTH", PositionMetadataInfo.HeadingToText(positions.Heading[2], positions.HeadingValid[2]));     // stopped, heading kept
             Assert.Equal(epoch.AddSeconds(1001), positions.TimeStamps[1]);
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");         // a comma before the fraction, a dot between thousands
+            try
+            {
+                gps = Deserialize<DC3.GpsInfo>("<DC_TELEMATICS><TIME utcts=\"1000.5\" gpsts=\"1000.5\"/><SPEED utcts=\"1000.5\" unit=\"kph\" data=\"10\"/>"
+                    + "<HEADING utcts=\"1000.5\" data=\"90.5\"/><POSITION utcts=\"1000.5\" latitude=\"4807.038,N\" longtitude=\"01131.000,W\"/></DC_TELEMATICS>");
+                positions = PositionMetadata.GetPositionData(gps, epoch.AddSeconds(1000), epoch.AddSeconds(1001));
+
+                Assert.Equal(48.1173, positions.Latitude[0], 4);
+                Assert.Equal(90.5, positions.Heading[0]);
+                Assert.Equal(epoch.AddSeconds(1000.5), positions.TimeStamps[0]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

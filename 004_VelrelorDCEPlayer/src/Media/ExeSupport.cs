@@ -54,6 +54,7 @@ namespace Velrelor.DCE.Player.Media
 
 				// wait on the async streams to see
 				process.BeginErrorReadLine();
+				process.BeginOutputReadLine();
 
 				// wait for the process to complete
 				if (!process.WaitForExit(timeoutMs))
@@ -62,6 +63,8 @@ namespace Velrelor.DCE.Player.Media
 					process.Kill();
 					throw new Exception(ProgramBaseName + " did not complete after " + timeoutMs + " ms " + _programStderr.ToString());
 				}
+				// let the async stderr callbacks finish before reading what they wrote
+				process.WaitForExit();
 
 				if (process.ExitCode != 0)
 				{

@@ -124,8 +124,8 @@ namespace Velrelor.DCE.Player.Media
             {
                 // Need the max from AVM and interior EVTC data sections.  AVM reports 10fps in all 
                 //   cases, whereas interior could report 15fps with audio or 30fps standalone (broken).
-                _framerate = Math.Max(evtcInfo.VideoData.FrameRateToFPS(),
-                                        evtcInfo.VideoInteriorData.FrameRateToFPS());                
+                _framerate = Math.Max(evtcInfo.VideoData?.FrameRateToFPS() ?? 0,
+                                        evtcInfo.VideoInteriorData?.FrameRateToFPS() ?? 0);                
             }
             else
             {
@@ -443,26 +443,26 @@ namespace Velrelor.DCE.Player.Media
                 {
                     if (sourceVideoFormat == SourceVideoFormat.H264)
                     {
-                        sb.AppendFormat("-i \"{0}\" -i \"{1}\" -y -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\" -t \"{3}\" \"{4}\"", 
-                                            inputFile, _exportLogo, _framerate, duration, filename, _videoWidth, _videoHeight);
+                        sb.AppendFormat("-i \"{0}\" -y -filter_complex \"[0:v]scale={4}:{5}\" -r \"{1}\" -t \"{2}\" \"{3}\"", 
+                                            inputFile, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                     else
                     {
-                        sb.AppendFormat("-i \"{0}\" -i \"{1}\"  -y -codec:video mpeg4 -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\" -t \"{3}\" \"{4}\"", 
-                                            inputFile, _exportLogo, _framerate, duration, filename, _videoWidth, _videoHeight);
+                        sb.AppendFormat("-i \"{0}\"  -y -codec:video mpeg4 -filter_complex \"[0:v]scale={4}:{5}\" -r \"{1}\" -t \"{2}\" \"{3}\"", 
+                                            inputFile, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
                 else
                 {
                     if (sourceVideoFormat == SourceVideoFormat.H264)
                     {
-                        sb.AppendFormat("-i \"{0}\" -i \"{1}\" -i \"{2}\" -y -shortest -af \"volume={3}dB\" -filter_complex \"[0:v]scale={7}:{8}[scaled];[scaled][2:v]overlay=15:15\" -r \"{4}\" -t \"{5}\" \"{6}\"",
-                                            inputFile, audioFilename, _exportLogo, _appOptions.AudioDbBoost, _framerate, duration, filename, _videoWidth, _videoHeight);
+                        sb.AppendFormat("-i \"{0}\" -i \"{1}\" -y -shortest -af \"volume={2}dB\" -filter_complex \"[0:v]scale={6}:{7}\" -r \"{3}\" -t \"{4}\" \"{5}\"",
+                                            inputFile, audioFilename, _appOptions.AudioDbBoost, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                     else
                     {
-                        sb.AppendFormat("-y -i \"{0}\" -i \"{1}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{2}\" -shortest -filter_complex \"[0:v]scale={6}:{7}[scaled];[scaled][1:v]overlay=15:15\" -r \"{3}\" -t \"{4}\" \"{5}\"",
-                                            inputFile, _exportLogo, audioFilename, _framerate, duration, filename, _videoWidth, _videoHeight);
+                        sb.AppendFormat("-y -i \"{0}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -filter_complex \"[0:v]scale={5}:{6}\" -r \"{2}\" -t \"{3}\" \"{4}\"",
+                                            inputFile, audioFilename, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
             }

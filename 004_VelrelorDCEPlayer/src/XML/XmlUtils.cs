@@ -5,6 +5,7 @@
  * so callers treat MinValue as no time.
  */
 using System;
+using System.Globalization;
 using System.Reflection;
 using log4net;
 
@@ -32,8 +33,8 @@ namespace Velrelor.DCE.Player.XML
             double seconds;
 
             // Fractional seconds are kept, so "90.5" gives EpochBase plus 90.5 seconds; the number
-            // is read with the current culture's format.
-            if (double.TryParse(epochString, out seconds))
+            // is read with a dot before the fraction whatever the current culture.
+            if (double.TryParse(epochString, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
             {
                 result = EpochBase.AddSeconds(seconds);
             }

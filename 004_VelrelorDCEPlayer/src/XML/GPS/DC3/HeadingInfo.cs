@@ -55,9 +55,9 @@ namespace Velrelor.DCE.Player.XML.GPS.DC3
                     return 0;
                 }
 
-                // Any other text goes to double.Parse with the current culture, so text that is
-                // not a number throws FormatException on each read.
-                return double.Parse(this.DataString);
+                // Any other text goes to double.Parse with a dot before the fraction, so text that
+                // is not a number throws FormatException on each read.
+                return double.Parse(this.DataString, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 

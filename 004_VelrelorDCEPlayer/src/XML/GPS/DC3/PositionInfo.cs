@@ -98,19 +98,19 @@ namespace Velrelor.DCE.Player.XML.GPS.DC3
             double minutes = -1;
             char direction = ' ';
 
-            int decimalIndex = nemaFormat.IndexOf('.');
-            int commaIndex = nemaFormat.IndexOf(',');
+            int decimalIndex = nemaFormat?.IndexOf('.') ?? -1;
+            int commaIndex = nemaFormat?.IndexOf(',') ?? -1;
 
             // Requires the dot at index 4 or later, leaving at least two degree digits before the
             // two whole-minute digits, and a comma after the dot. Anything else, including text
-            // with no comma, leaves degrees at -1 and the result at 0.
+            // with no comma or no text at all, leaves degrees at -1 and the result at 0.
             if (decimalIndex >= 4 && commaIndex > decimalIndex)
             {
                 // Get the degrees - everything before the two whole-minute digits
                 degrees = int.Parse(nemaFormat.Substring(0, decimalIndex - 2));
 
                 // Get the decimal minutes - at least two digits, may have more plus decimal
-                minutes = double.Parse(nemaFormat.Substring(decimalIndex - 2, commaIndex - decimalIndex + 2));
+                minutes = double.Parse(nemaFormat.Substring(decimalIndex - 2, commaIndex - decimalIndex + 2), System.Globalization.CultureInfo.InvariantCulture);
 
                 // Get the direction def: [N or S] [E or W]
                 direction = char.Parse(nemaFormat.Substring(commaIndex + 1, 1));
