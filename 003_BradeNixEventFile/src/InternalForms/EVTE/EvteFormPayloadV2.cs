@@ -167,12 +167,12 @@ namespace BradeNix.EventFile.InternalForms.EVTE
             var nNode = _document.SelectSingleNode("//DC_EVENT/EVENT/DATE");
             if (nNode != null)
             {
-                // Written in the round-trip format with its offset and every tick, which the
-                // getter's DateTimeOffset.Parse reads back unchanged.
-                nNode.InnerText = new DateTimeOffset(triggerTime).ToString("o", CultureInfo.InvariantCulture);
                 // new DateTimeOffset follows the value's Kind: Utc gives a zero offset, and Local
                 // or Unspecified gives the machine's offset, which drives both timestamp getters.
                 _triggerTimeOffset = new DateTimeOffset(triggerTime);
+                // Written in the round-trip format with its offset and every tick, which the
+                // getter's DateTimeOffset.Parse reads back unchanged.
+                nNode.InnerText = _triggerTimeOffset.Value.ToString("o", CultureInfo.InvariantCulture);
             }
         }
 
