@@ -124,12 +124,12 @@ namespace Velrelor.DCE.Player
                     if (Utilities.CurrentRegionUsesKph())
                     {
                         lbSpeed.Content =
-                        telematicFrame.Speed.GetSpeed(SpeedUnitType.Kph).ToString("F2") + " KPH";
+                        telematicFrame.Speed.GetSpeed(SpeedUnitType.KilometersPerHour).ToString("F2") + " KPH";
                     }
                     else
                     {
                         lbSpeed.Content =
-                            telematicFrame.Speed.GetSpeed(SpeedUnitType.Mph).ToString("F2") + " MPH";
+                            telematicFrame.Speed.GetSpeed(SpeedUnitType.MilePerHour).ToString("F2") + " MPH";
                     }
 
                     if (telematicFrame.Speed.DeviceSourceType ==

@@ -67,17 +67,6 @@ namespace BradeNix.Utilities
         /// Knots
         /// </summary>
         Knots = 00004,
-        /// <summary>
-        /// The names BradeNix.EventFile's telematic speeds use for the units above
-        /// </summary>
-        Imperial = MilePerHour,
-        Metric = KilometersPerHour,
-        Kilometers = FeetPerSecond,
-        /// <summary>
-        /// The names the player uses for km/h and mph
-        /// </summary>
-        Kph = KilometersPerHour,
-        Mph = MilePerHour,
     }
 
     /// <summary>

@@ -149,8 +149,8 @@ namespace VelrelorDCEPlayer.Tests.EventFile
             Assert.Equal(-7.508333, new CoordinateStructure("4530.50000", "N", "00730.5", "W").LongitudeDecimalDegrees(), 6);
 
             var metric = new TelematicVnetSpeed();
-            var imperial = new TelematicVnetSpeed { Type = SpeedUnitType.Imperial, SpeedKph = 50 };
-            metric.SetSpeed(SpeedUnitType.Metric, 50);
+            var imperial = new TelematicVnetSpeed { Type = SpeedUnitType.MilePerHour, SpeedKph = 50 };
+            metric.SetSpeed(SpeedUnitType.KilometersPerHour, 50);
             Assert.Equal(metric, imperial);
             Assert.Equal(metric.GetHashCode(), imperial.GetHashCode());
         }

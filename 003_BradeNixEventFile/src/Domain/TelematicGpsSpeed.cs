@@ -19,7 +19,7 @@ namespace BradeNix.EventFile.Domain
 
         public TelematicGpsSpeed()
         {
-            Type = SpeedUnitType.Metric; // default
+            Type = SpeedUnitType.KilometersPerHour; // default
             SpeedKph = 0;
         }
 
@@ -31,7 +31,7 @@ namespace BradeNix.EventFile.Domain
         {
             switch (speedUnitTypeType)
             {
-                case SpeedUnitType.Imperial:
+                case SpeedUnitType.MilePerHour:
                     SpeedKph = speed*1.60934;
                     return;
 
@@ -43,11 +43,11 @@ namespace BradeNix.EventFile.Domain
                     SpeedKph = speed*1.852;
                     return;
 
-                case SpeedUnitType.Metric:
+                case SpeedUnitType.KilometersPerHour:
                     SpeedKph = speed;
                     return;
 
-                case SpeedUnitType.Kilometers:
+                case SpeedUnitType.FeetPerSecond:
                     SpeedKph = speed*1.09728;
                     return;
             } // switch 

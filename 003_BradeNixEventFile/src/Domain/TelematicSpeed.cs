@@ -27,7 +27,7 @@ namespace BradeNix.EventFile.Domain
 
         /// <summary>
         /// Multiplies by roughly the reciprocal of the matching SetSpeed factor, so values
-        /// round-trip. For example, SetSpeed(Imperial, 60) stores 96.5604, and GetSpeed(Imperial)
+        /// round-trip. For example, SetSpeed(MilePerHour, 60) stores 96.5604, and GetSpeed(MilePerHour)
         /// then gives about 60. Unknown units fall to the default branch and return kilometres per
         /// hour unchanged.
         /// </summary>
@@ -35,7 +35,7 @@ namespace BradeNix.EventFile.Domain
         {
             switch (convertToType)
             {
-                case SpeedUnitType.Imperial:
+                case SpeedUnitType.MilePerHour:
                     return _speedKph*0.621371;
 
                 case SpeedUnitType.MetersPerSecond:
@@ -44,10 +44,10 @@ namespace BradeNix.EventFile.Domain
                 case SpeedUnitType.Knots:
                     return _speedKph*0.539957;
 
-                case SpeedUnitType.Metric:
+                case SpeedUnitType.KilometersPerHour:
                     return _speedKph;
 
-                case SpeedUnitType.Kilometers:
+                case SpeedUnitType.FeetPerSecond:
                     return _speedKph*0.911344;
 
                 default:
@@ -63,7 +63,7 @@ namespace BradeNix.EventFile.Domain
         {
             switch (speedUnitTypeType)
             {
-                case SpeedUnitType.Imperial:
+                case SpeedUnitType.MilePerHour:
                     _speedKph = speed*1.60934;
                     return;
 
@@ -75,11 +75,11 @@ namespace BradeNix.EventFile.Domain
                     _speedKph = speed*1.852;
                     return;
 
-                case SpeedUnitType.Metric:
+                case SpeedUnitType.KilometersPerHour:
                     _speedKph = speed;
                     return;
 
-                case SpeedUnitType.Kilometers:
+                case SpeedUnitType.FeetPerSecond:
                     _speedKph = speed*1.09728;
                     return;
             } // switch 
@@ -88,7 +88,7 @@ namespace BradeNix.EventFile.Domain
         public TelematicSpeed()
         {
             DeviceSourceType = DeviceSourceType.None;
-            Type = SpeedUnitType.Metric; // default
+            Type = SpeedUnitType.KilometersPerHour; // default
             _speedKph = 0;
         }
 

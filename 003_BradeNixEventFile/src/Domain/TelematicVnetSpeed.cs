@@ -17,23 +17,23 @@ namespace BradeNix.EventFile.Domain
         public double SpeedKph;
 
         /// <summary>
-        /// A new instance reads as 0 km/h with the Metric tag.
+        /// A new instance reads as 0 km/h with the KilometersPerHour tag.
         /// </summary>
         public TelematicVnetSpeed()
         {
-            Type = SpeedUnitType.Metric; // default
+            Type = SpeedUnitType.KilometersPerHour; // default
             SpeedKph = 0;
         }
 
         /// <summary>
         /// Leaves Type as it was and ignores units outside the switch. For example,
-        /// SetSpeed(Kilometers, 100) stores 109.728.
+        /// SetSpeed(FeetPerSecond, 100) stores 109.728.
         /// </summary>
         public void SetSpeed(SpeedUnitType speedUnitTypeType, double speed)
         {
             switch (speedUnitTypeType)
             {
-                case SpeedUnitType.Imperial:
+                case SpeedUnitType.MilePerHour:
                     SpeedKph = speed*1.60934;
                     return;
 
@@ -45,11 +45,11 @@ namespace BradeNix.EventFile.Domain
                     SpeedKph = speed*1.852;
                     return;
 
-                case SpeedUnitType.Metric:
+                case SpeedUnitType.KilometersPerHour:
                     SpeedKph = speed;
                     return;
 
-                case SpeedUnitType.Kilometers:
+                case SpeedUnitType.FeetPerSecond:
                     SpeedKph = speed*1.09728;
                     return;
 

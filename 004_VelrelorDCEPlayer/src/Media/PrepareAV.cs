@@ -525,11 +525,11 @@ namespace Velrelor.DCE.Player.Media
                                 // current region.
                                 if (System.Globalization.RegionInfo.CurrentRegion.IsMetric)
                                 {
-                                    speed = speedInfo.Speed.GetSpeed(SpeedUnitType.Kph).ToString("F2") + " KPH";
+                                    speed = speedInfo.Speed.GetSpeed(SpeedUnitType.KilometersPerHour).ToString("F2") + " KPH";
                                 }
                                 else
                                 {
-                                    speed = speedInfo.Speed.GetSpeed(SpeedUnitType.Mph).ToString("F2") + " MPH";
+                                    speed = speedInfo.Speed.GetSpeed(SpeedUnitType.MilePerHour).ToString("F2") + " MPH";
                                 }
 
                             }

@@ -46,7 +46,7 @@ namespace BradeNix.EventFile.InternalForms.TELE
             if (point.Speed != null)
             {
                 source = (DeviceSourceType) point.Speed.Source;
-                var unit = point.Speed.Unit == "MPH" ? SpeedUnitType.Imperial : SpeedUnitType.Metric;
+                var unit = point.Speed.Unit == "MPH" ? SpeedUnitType.MilePerHour : SpeedUnitType.KilometersPerHour;
                 telematicPoint.Speed = new TelematicSpeed { DeviceSourceType = source, Type = unit };
                 telematicPoint.Speed.SetSpeed(unit, (double) point.Speed.Value);
                 if (source == DeviceSourceType.Internal)
@@ -79,7 +79,7 @@ namespace BradeNix.EventFile.InternalForms.TELE
             if (point.Speed != null)
             {
                 vnetPoint.VnetSpeed = new TelematicVnetSpeed();
-                vnetPoint.VnetSpeed.SetSpeed(SpeedUnitType.Metric, (double) point.Speed.Value);
+                vnetPoint.VnetSpeed.SetSpeed(SpeedUnitType.KilometersPerHour, (double) point.Speed.Value);
             }
             if (point.EngineSpeed != null)
             {
