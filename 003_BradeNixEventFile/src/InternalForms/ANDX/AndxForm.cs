@@ -50,7 +50,7 @@ namespace BradeNix.EventFile.InternalForms.ANDX
                     {
                         // Only whole 13-byte entries are read: a 30-byte payload gives 2 entries
                         // and ignores the last 4 bytes.
-                        var payloadSize = payload.Length/13;
+                        var payloadSize = payload.Length/AndxFormPayloadV0.FormLength;
 
                         using (var br = new BinaryReader(new MemoryStream(payload)))
                         {
@@ -64,7 +64,7 @@ namespace BradeNix.EventFile.InternalForms.ANDX
                     {
                         // Only whole 17-byte entries are read; for example, a 34-byte payload
                         // gives exactly 2 entries.
-                        var payloadSize = payload.Length/17;
+                        var payloadSize = payload.Length/AndxFormPayloadV1.FormLength;
 
                         using (var br = new BinaryReader(new MemoryStream(payload)))
                         {
@@ -77,7 +77,7 @@ namespace BradeNix.EventFile.InternalForms.ANDX
                     break;
                 case 1:
                     // Eight bytes per entry: a seconds field followed by a sub-second field.
-                    var payloadSizeV2 = payload.Length/8;
+                    var payloadSizeV2 = payload.Length/AndxFormPayloadV2.FormLength;
 
                     using (var br = new BinaryReader(new MemoryStream(payload)))
                     {

@@ -4,6 +4,7 @@
  * must run after initialization, because JfifId stays null until then.
  */
 using System.IO;
+using BradeNix.EventFile.EnumTypes;
 
 namespace BradeNix.EventFile.InternalForms.APP0
 {
@@ -41,7 +42,7 @@ namespace BradeNix.EventFile.InternalForms.APP0
         public void WriteJpegData(BinaryWriter bw)
         {
             // BinaryWriter writes little-endian, so 0xE0FF reaches the output as the bytes FF E0.
-            bw.Write((ushort) 0xE0FF); //Reversed
+            bw.Write((ushort) JpegMarker.App0); //Reversed
             // The length goes out high byte first, 0 then 16, as two single bytes rather than one
             // little-endian ushort.
             bw.Write((byte) 0);

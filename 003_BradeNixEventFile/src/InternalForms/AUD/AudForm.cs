@@ -6,6 +6,7 @@
  */
 using System;
 using System.IO;
+using BradeNix.EventFile.EnumTypes;
 
 namespace BradeNix.EventFile.InternalForms.AUD
 {
@@ -31,21 +32,21 @@ namespace BradeNix.EventFile.InternalForms.AUD
             {
                 // There is one slot per payload byte, or per two bytes in format 3 (an odd last
                 // byte is left out). Any format other than 1, 2 or 3 leaves every slot zero.
-                AudioData = new short[AudioFormat == 3 ? payload.Length / 2 : payload.Length];
+                AudioData = new short[AudioFormat == (byte) AudioType.LinearPCM16 ? payload.Length / 2 : payload.Length];
 
                 for (var i = 0; i < AudioData.Length; i++)
                 {
                     switch (AudioFormat)
                     {
-                        case 1:
+                        case (byte) AudioType.LinearPCM8:
                             // Format 1 widens each unsigned byte unchanged, giving values from 0
                             // to 255.
                             AudioData[i] = br.ReadByte();
                             break;
-                        case 2:
+                        case (byte) AudioType.MuLaw8:
                             AudioData[i] = MuLawToLinear(br.ReadByte());
                             break;
-                        case 3:
+                        case (byte) AudioType.LinearPCM16:
                             AudioData[i] = br.ReadInt16();
                             break;
                     }

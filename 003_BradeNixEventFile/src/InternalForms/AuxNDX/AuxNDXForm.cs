@@ -30,7 +30,7 @@ namespace BradeNix.EventFile.InternalForms.AuxNDX
             var payloadSize = 0;
             // Only whole entries are read: a 20-byte payload yields 2 entries and leaves the last
             // 4 bytes unread.
-            payloadSize = payload.Length/8;
+            payloadSize = payload.Length/AuxNdxFormPayload.FormLength;
 
             using (var br = new BinaryReader(new MemoryStream(payload)))
             {

@@ -26,7 +26,7 @@ namespace BradeNix.EventFile.InternalForms.FNDX
                 case 0:
                     if (_fileVersion < 301)
                     {
-                        var count = payload.Length / 14;
+                        var count = payload.Length / FndxFormPayloadV0.FormLength;
                         using (var br = new BinaryReader(new MemoryStream(payload)))
                         {
                             for (var i = 0; i < count; ++i)
