@@ -823,8 +823,7 @@ namespace BradeNix.EventFile
                 return null;
             }
 
-            var sampleCount = AudeForm.Data.Length / 2;
-            var numberOfShorts = sampleCount;
+            var numberOfShorts = AudeForm.Data.Length / 2;
             var longSamples = new short[numberOfShorts];
             Buffer.BlockCopy(AudeForm.Data, 0, longSamples, 0, numberOfShorts * 2);
 
@@ -1429,9 +1428,9 @@ namespace BradeNix.EventFile
 
                 foreach (var tforceV0Item in tforceV0Items)
                 {
-                    var x =  (decimal)tforceV0Item.XAxis / 100.0m;
-                    var y =  (decimal)tforceV0Item.YAxis / 100.0m;
-                    var z =  (decimal)tforceV0Item.ZAxis / 100.0m;
+                    var x =  tforceV0Item.XAxis / 100.0m;
+                    var y =  tforceV0Item.YAxis / 100.0m;
+                    var z =  tforceV0Item.ZAxis / 100.0m;
                     if (Math.Abs(x) > Math.Abs(forces.X)) forces.X = x;
                     if (Math.Abs(y) > Math.Abs(forces.Y)) forces.Y = y;
                     if (Math.Abs(z) > Math.Abs(forces.Z)) forces.Z = z;
@@ -1660,25 +1659,25 @@ namespace BradeNix.EventFile
                 lateralType = GForceType.Normal;
                 lateralMax = forces.Y;
 
-                decimal maxLateralAbs = Math.Abs(forwardMax);
-                decimal maxLongitudinalAbs = Math.Abs(lateralMax);
+                decimal maxForwardAbs = Math.Abs(forwardMax);
+                decimal maxLateralAbs = Math.Abs(lateralMax);
 
-                if (EvtcForm.FwdErraticThreshold > 0 && (maxLateralAbs >= EvtcForm.FwdErraticThreshold))
+                if (EvtcForm.FwdErraticThreshold > 0 && (maxForwardAbs >= EvtcForm.FwdErraticThreshold))
                 {
                     forwardType = GForceType.Erratic;
                 }
 
-                if (EvtcForm.ShockThreshold > 0 && (maxLateralAbs >= EvtcForm.ShockThreshold))
+                if (EvtcForm.ShockThreshold > 0 && (maxForwardAbs >= EvtcForm.ShockThreshold))
                 {
                     forwardType = GForceType.Crash;
                 }
 
-                if (EvtcForm.LaterialErraticThreshold > 0 && (maxLongitudinalAbs >= EvtcForm.LaterialErraticThreshold))
+                if (EvtcForm.LaterialErraticThreshold > 0 && (maxLateralAbs >= EvtcForm.LaterialErraticThreshold))
                 {
                     lateralType = GForceType.Erratic;
                 }
 
-                if (EvtcForm.ShockThreshold > 0 && (maxLongitudinalAbs >= EvtcForm.ShockThreshold))
+                if (EvtcForm.ShockThreshold > 0 && (maxLateralAbs >= EvtcForm.ShockThreshold))
                 {
                     lateralType = GForceType.Crash;
                 }
@@ -2079,7 +2078,7 @@ namespace BradeNix.EventFile
             var triggerFrameTimeStamp = DateTime.MinValue;
             var tempDiffTime = long.MaxValue;
             var cameraConfigType = GetCameraConfigType();
-            var localTriggerTime = GetUTCEventTime();
+            var utcTriggerTime = GetUTCEventTime();
 
             if ((cameraConfigType == CameraConfigType.BothActive || cameraConfigType == CameraConfigType.FrontActive)
                 && GetEventType() != EventType.DoorClose && GetEventType() != EventType.DoorOpen)
@@ -2088,7 +2087,7 @@ namespace BradeNix.EventFile
                 {
                     foreach (var frameInfo in FndxForm.Payloads)
                     {
-                        var span = frameInfo.Timestamp.Subtract(localTriggerTime);
+                        var span = frameInfo.Timestamp.Subtract(utcTriggerTime);
                         var absoluteDifference = Math.Abs(span.Ticks);
                         if (absoluteDifference < tempDiffTime)
                         {
@@ -2108,7 +2107,7 @@ namespace BradeNix.EventFile
                 {
                     foreach (var frameInfo in RndxForm.Payloads)
                     {
-                        var span = frameInfo.Timestamp.Subtract(localTriggerTime);
+                        var span = frameInfo.Timestamp.Subtract(utcTriggerTime);
                         var absoluteDifference = Math.Abs(span.Ticks);
                         if (absoluteDifference < tempDiffTime)
                         {
@@ -2698,7 +2697,7 @@ namespace BradeNix.EventFile
             }
 
 
-            if (EvteForm.Payload.EventTypeId == 6 || EvteForm.Payload.EventTypeId == 5) // 6 is PTM trigger
+            if (EvteForm.Payload.EventTypeId == (int) EventType.DoorClose || EvteForm.Payload.EventTypeId == (int) EventType.DoorOpen) // 6 is PTM trigger
             {
                 return EvtcForm.PtmVideoFrameRate;
             }
