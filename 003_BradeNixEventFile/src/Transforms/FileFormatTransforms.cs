@@ -12,6 +12,10 @@ using BradeNix.EventFile.InternalForms.UVNT;
 using BradeNix.EventFile.InternalForms.TELE;
 using System.Xml.Serialization;
 using BradeNix.EventFile.ExtensionMethods;
+using BradeNix.EventFile.Domain;
+using BradeNix.EventFile.EnumTypes;
+using BradeNix.EventFile.InternalForms.FNDX;
+using BradeNix.EventFile.InternalForms.TFCE;
 
 namespace BradeNix.EventFile.Transforms
 {
@@ -19,7 +23,7 @@ namespace BradeNix.EventFile.Transforms
     {
         internal static Stream TransformToTfceStream(this UaccForm uaccForm, UaclForm uaclForm)
         {
-            int headerLength = 28;
+            int headerLength = AccelHeader.FormLength;
             int payloadLength = 16;
             byte[] fileBuffer = new byte[headerLength + (uaccForm.Payloads.Count * payloadLength)];
 
@@ -74,17 +78,17 @@ namespace BradeNix.EventFile.Transforms
                 fileBufferPtr += 2;
             }
 
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] actualTfceFile = new byte[fileBuffer.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, actualTfceFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(fileBuffer, 0, actualTfceFile, uacuSegmentNumberArray.Length, fileBuffer.Length);
+            byte[] actualTfceFile = new byte[fileBuffer.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, actualTfceFile, 0, dataHeaderArray.Length);
+            Array.Copy(fileBuffer, 0, actualTfceFile, dataHeaderArray.Length, fileBuffer.Length);
 
             return new MemoryStream(actualTfceFile);
         }
@@ -95,17 +99,17 @@ namespace BradeNix.EventFile.Transforms
         internal static Stream TransformUaudToAudeStream(this UaudForm uaudForm)
         {
             byte[] actualUaudData = uaudForm.RawData;
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] actualAudeFile = new byte[actualUaudData.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, actualAudeFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(actualUaudData, 0, actualAudeFile, uacuSegmentNumberArray.Length, actualUaudData.Length);
+            byte[] actualAudeFile = new byte[actualUaudData.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, actualAudeFile, 0, dataHeaderArray.Length);
+            Array.Copy(actualUaudData, 0, actualAudeFile, dataHeaderArray.Length, actualUaudData.Length);
 
             return new MemoryStream(actualAudeFile);
         }
@@ -130,17 +134,17 @@ namespace BradeNix.EventFile.Transforms
             Array.Copy(andxTimestampStart, 0, andxData, 0, andxTimestampStart.Length);
             Array.Copy(andxTimestampEnd, 0, andxData, andxTimestampStart.Length, andxTimestampEnd.Length);
 
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] actualAndxFile = new byte[andxData.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, actualAndxFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(andxData, 0, actualAndxFile, uacuSegmentNumberArray.Length, andxData.Length);           
+            byte[] actualAndxFile = new byte[andxData.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, actualAndxFile, 0, dataHeaderArray.Length);
+            Array.Copy(andxData, 0, actualAndxFile, dataHeaderArray.Length, andxData.Length);           
 
             return new MemoryStream(actualAndxFile);
         }
@@ -150,29 +154,29 @@ namespace BradeNix.EventFile.Transforms
     {
         internal static Stream TransformUfviToFndxStream(this UfviForm ufviForm)
         {
-            byte[] actualAndxData = new byte[8 * ufviForm.Payloads.Count];
+            byte[] actualFndxData = new byte[FndxFormPayloadV2.FormLength * ufviForm.Payloads.Count];
             int offset = 0;
 
             foreach (IUfviPayload payload in ufviForm.Payloads)
             {
-                byte[] andxTimestamp = payload.TimeStamp.DatetimeToUnixTimevalByteArray();
-                Array.Copy(andxTimestamp, 0, actualAndxData, offset, andxTimestamp.Length);
-                offset += andxTimestamp.Length;
+                byte[] fndxTimestamp = payload.TimeStamp.DatetimeToUnixTimevalByteArray();
+                Array.Copy(fndxTimestamp, 0, actualFndxData, offset, fndxTimestamp.Length);
+                offset += fndxTimestamp.Length;
             }
 
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] actualAndxFile = new byte[actualAndxData.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, actualAndxFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(actualAndxData, 0, actualAndxFile, uacuSegmentNumberArray.Length, actualAndxData.Length);          
+            byte[] actualFndxFile = new byte[actualFndxData.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, actualFndxFile, 0, dataHeaderArray.Length);
+            Array.Copy(actualFndxData, 0, actualFndxFile, dataHeaderArray.Length, actualFndxData.Length);          
 
-            return new MemoryStream(actualAndxFile);
+            return new MemoryStream(actualFndxFile);
         }
     }
 
@@ -203,7 +207,7 @@ namespace BradeNix.EventFile.Transforms
                                                                {
                                                                    Speed = new DC_TELEMATICSPointSpeed
                                                                                {
-                                                                                   Source = 5,
+                                                                                   Source = (byte) DeviceSourceType.Internal,
                                                                                    Value = Convert.ToDecimal(ugps.speedKph),
                                                                                    Unit = "KPH"
                                                                                },
@@ -222,7 +226,7 @@ namespace BradeNix.EventFile.Transforms
                                                                                    new DC_TELEMATICSPointTimeStampGPSUTC
                                                                                        {
                                                                                            Value = ugps.GetGpsTimestamp(),
-                                                                                           AverageOffset = (decimal)0
+                                                                                           AverageOffset = 0
                                                                                        }
                                                                            }
                                                                };
@@ -245,28 +249,28 @@ namespace BradeNix.EventFile.Transforms
                                                                       };
                     switch (uvnt.Code)
                     {
-                        case 521:
+                        case (int) VnetDataSourceDataType.VnetBrakingPosition:
                             dcTelematicsVnet.BrakePositionPct = new DC_TELEMATICSVnetDataPointBrakePositionPct
                                                                     {
                                                                         Value = Convert.ToDecimal(uvnt.Data)
                                                                     };
                             break;
 
-                        case 190:
+                        case (int) VnetDataSourceDataType.VnetEngineSpeed:
                             dcTelematicsVnet.EngineSpeed = new DC_TELEMATICSVnetDataPointEngineSpeed
                                                                {
                                                                    Value = Convert.ToDecimal(uvnt.Data)
                                                                };
                             break;
 
-                        case 84:
+                        case (int) VnetDataSourceDataType.VnetSpeed:
                             dcTelematicsVnet.Speed = new DC_TELEMATICSVnetDataPointSpeed
                                                          {
                                                              Value = Convert.ToDecimal(uvnt.Data)
                                                          };
                             break;
 
-                        case 51:
+                        case (int) VnetDataSourceDataType.VnetThrottle:
                             dcTelematicsVnet.ThrottlePositionPct = new DC_TELEMATICSVnetDataPointThrottlePositionPct
                                                      {
                                                          Value = Convert.ToDecimal(uvnt.Data)
@@ -285,19 +289,19 @@ namespace BradeNix.EventFile.Transforms
                 dataBytes = memStream.ToArray();
             }
 
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] andxFile = new byte[dataBytes.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, andxFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(dataBytes, 0, andxFile, uacuSegmentNumberArray.Length, dataBytes.Length);
+            byte[] teleFile = new byte[dataBytes.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, teleFile, 0, dataHeaderArray.Length);
+            Array.Copy(dataBytes, 0, teleFile, dataHeaderArray.Length, dataBytes.Length);
 
-            return new MemoryStream(andxFile);
+            return new MemoryStream(teleFile);
         }
     }
 
@@ -305,7 +309,7 @@ namespace BradeNix.EventFile.Transforms
     {
         internal static Stream TransformUiviToRndxStream(this UiviForm uiviForm)
         {
-            byte[] rndxData = new byte[8 * uiviForm.Payloads.Count];
+            byte[] rndxData = new byte[FndxFormPayloadV2.FormLength * uiviForm.Payloads.Count];
             int offset = 0;
 
             foreach (IUiviPayload payload in uiviForm.Payloads)
@@ -315,17 +319,17 @@ namespace BradeNix.EventFile.Transforms
                 offset += rndxTimestamp.Length;
             }
 
-            byte[] uacuSegmentNumberArray = new byte[3]; ;
-            int segmentNumberArrayPtr = 0;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 2;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 0;
-            segmentNumberArrayPtr++;
-            uacuSegmentNumberArray[segmentNumberArrayPtr] = 1;
+            byte[] dataHeaderArray = new byte[3]; ;
+            int dataHeaderArrayPtr = 0;
+            dataHeaderArray[dataHeaderArrayPtr] = 2;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 0;
+            dataHeaderArrayPtr++;
+            dataHeaderArray[dataHeaderArrayPtr] = 1;
 
-            byte[] rndxFile = new byte[rndxData.Length + uacuSegmentNumberArray.Length];
-            Array.Copy(uacuSegmentNumberArray, 0, rndxFile, 0, uacuSegmentNumberArray.Length);
-            Array.Copy(rndxData, 0, rndxFile, uacuSegmentNumberArray.Length, rndxData.Length);
+            byte[] rndxFile = new byte[rndxData.Length + dataHeaderArray.Length];
+            Array.Copy(dataHeaderArray, 0, rndxFile, 0, dataHeaderArray.Length);
+            Array.Copy(rndxData, 0, rndxFile, dataHeaderArray.Length, rndxData.Length);
             
             return new MemoryStream(rndxFile);
         }

@@ -30,15 +30,15 @@ namespace BradeNix.EventFile.Transforms
         /// <param name="z">The z out param.</param>
         static void TransformForcesV0(Int16 inX, Int16 inY, Int16 inZ, out decimal x, out decimal y, out decimal z)
         {
-            Double degrees = MathExtensionMethods.DegreesToRadians(PhiDegrees);
+            Double radians = MathExtensionMethods.DegreesToRadians(PhiDegrees);
 
             Double vx = (Double)inX / ConversionFactor * ConversionDegrees;
             Double vy = (Double)inY / ConversionFactor * ConversionDegrees;
             Double vz = (Double)inZ / ConversionFactor * ConversionDegrees;
 
-            x = (decimal)(-(vy * System.Math.Cos(degrees) - vz * System.Math.Sin(degrees)));
+            x = (decimal)(-(vy * System.Math.Cos(radians) - vz * System.Math.Sin(radians)));
             y = (decimal)vx;
-            z = (decimal)(vy * Math.Sin(degrees) + vz * System.Math.Cos(degrees)) + 100m;
+            z = (decimal)(vy * Math.Sin(radians) + vz * System.Math.Cos(radians)) + 100m;
         }
 
         /// <summary>
