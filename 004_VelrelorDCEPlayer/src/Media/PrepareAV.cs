@@ -305,7 +305,7 @@ namespace Velrelor.DCE.Player.Media
                         }
                         else
                         {
-                            sb.AppendFormat(" -i \"{0}\" -i \"{4}\" -y -codec:video mpeg4 -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename, _exportLogo, _videoWidth, _videoHeight);
+                            sb.AppendFormat(" -i \"{0}\" -i \"{4}\" -y -codec:v mpeg4 -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename, _exportLogo, _videoWidth, _videoHeight);
                         }
                     }
                     else
@@ -329,7 +329,7 @@ namespace Velrelor.DCE.Player.Media
                             // Video is input 0, the logo input 1 and the PCM input 2. The -f, -ar
                             // and -ac options just before the audio -i describe it as headerless
                             // 16-bit little-endian 8 kHz mono.
-                            sb.AppendFormat(" -y -i \"{0}\" -i \"{5}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -filter_complex \"[0:v]scale={6}:{7}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\"  -b:a 32k -t \"{3}\" \"{4}\"", videoFilename + sourceExt, audioFilename, _framerate, duration, filename, _exportLogo, _videoWidth, _videoHeight);
+                            sb.AppendFormat(" -y -i \"{0}\" -i \"{5}\" -codec:v mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -filter_complex \"[0:v]scale={6}:{7}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\"  -b:a 32k -t \"{3}\" \"{4}\"", videoFilename + sourceExt, audioFilename, _framerate, duration, filename, _exportLogo, _videoWidth, _videoHeight);
                         }
                     }
                 }
@@ -341,20 +341,20 @@ namespace Velrelor.DCE.Player.Media
                         {
                             // The H.264 stream is copied rather than re-encoded, so it keeps its
                             // source resolution and the size fields are not used.
-                            sb.AppendFormat("  -i \"{0}\" -y -codec:video copy -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename);
+                            sb.AppendFormat("  -i \"{0}\" -y -codec:v copy -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename);
                         }
                         else
                         {
                             // MPEG-4 Part 2 input is always re-encoded with ffmpeg's mpeg4
                             // encoder.
-                            sb.AppendFormat(" -i \"{0}\" -y -codec:video mpeg4 -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename);
+                            sb.AppendFormat(" -i \"{0}\" -y -codec:v mpeg4 -r \"{1}\" -t \"{2}\" \"{3}\"", videoFilename + sourceExt, _framerate, duration, filename);
                         }
                     }
                     else
                     {
                         if (sourceVideoFormat == SourceVideoFormat.H264)
                         {
-                            sb.AppendFormat(" -i \"{0}\" -i \"{1}\" -y -codec:video copy -shortest -af \"volume={2}dB\" -r \"{3}\" -t \"{4}\" \"{5}\"", videoFilename + sourceExt, audioFilename, _appOptions.AudioDbBoost, _framerate, duration, filename);
+                            sb.AppendFormat(" -i \"{0}\" -i \"{1}\" -y -codec:v copy -shortest -af \"volume={2}dB\" -r \"{3}\" -t \"{4}\" \"{5}\"", videoFilename + sourceExt, audioFilename, _appOptions.AudioDbBoost, _framerate, duration, filename);
                         }
                         else
                         {
@@ -362,7 +362,7 @@ namespace Velrelor.DCE.Player.Media
                             {
                                 sb.AppendFormat(" -ss {0} ", calibrationAdjustmentInSeconds);
                             }
-                            sb.AppendFormat(" -y -i \"{0}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -r \"{2}\"  -b:a 32k -t \"{3}\" \"{4}\"", videoFilename + sourceExt, audioFilename, _framerate, duration, filename);
+                            sb.AppendFormat(" -y -i \"{0}\" -codec:v mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -r \"{2}\"  -b:a 32k -t \"{3}\" \"{4}\"", videoFilename + sourceExt, audioFilename, _framerate, duration, filename);
                         }
                     }
                 }
@@ -417,7 +417,7 @@ namespace Velrelor.DCE.Player.Media
                     }
                     else
                     {
-                        sb.AppendFormat("-i \"{0}\" -i \"{1}\"  -y -codec:video mpeg4 -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\" -t \"{3}\" \"{4}\"", 
+                        sb.AppendFormat("-i \"{0}\" -i \"{1}\"  -y -codec:v mpeg4 -filter_complex \"[0:v]scale={5}:{6}[scaled];[scaled][1:v]overlay=15:15\" -r \"{2}\" -t \"{3}\" \"{4}\"", 
                                              inputFile, _exportLogo, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
@@ -432,7 +432,7 @@ namespace Velrelor.DCE.Player.Media
                     {
                         // Here the logo is input 1 and the PCM input 2, the reverse of the H.264
                         // branch, where audio is input 1 and the logo input 2.
-                        sb.AppendFormat("-y -i \"{0}\" -i \"{1}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{2}\" -shortest -filter_complex \"[0:v]scale={6}:{7}[scaled];[scaled][1:v]overlay=15:15\" -r \"{3}\" -t \"{4}\" \"{5}\"",
+                        sb.AppendFormat("-y -i \"{0}\" -i \"{1}\" -codec:v mpeg4  -f s16le -ar 8000 -ac 1 -i \"{2}\" -shortest -filter_complex \"[0:v]scale={6}:{7}[scaled];[scaled][1:v]overlay=15:15\" -r \"{3}\" -t \"{4}\" \"{5}\"",
                                              inputFile, _exportLogo, audioFilename, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
@@ -448,7 +448,7 @@ namespace Velrelor.DCE.Player.Media
                     }
                     else
                     {
-                        sb.AppendFormat("-i \"{0}\"  -y -codec:video mpeg4 -filter_complex \"[0:v]scale={4}:{5}\" -r \"{1}\" -t \"{2}\" \"{3}\"", 
+                        sb.AppendFormat("-i \"{0}\"  -y -codec:v mpeg4 -filter_complex \"[0:v]scale={4}:{5}\" -r \"{1}\" -t \"{2}\" \"{3}\"", 
                                             inputFile, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
@@ -461,7 +461,7 @@ namespace Velrelor.DCE.Player.Media
                     }
                     else
                     {
-                        sb.AppendFormat("-y -i \"{0}\" -codec:video mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -filter_complex \"[0:v]scale={5}:{6}\" -r \"{2}\" -t \"{3}\" \"{4}\"",
+                        sb.AppendFormat("-y -i \"{0}\" -codec:v mpeg4  -f s16le -ar 8000 -ac 1 -i \"{1}\" -shortest -filter_complex \"[0:v]scale={5}:{6}\" -r \"{2}\" -t \"{3}\" \"{4}\"",
                                             inputFile, audioFilename, _framerate, duration, filename, _videoWidth, _videoHeight);
                     }
                 }
