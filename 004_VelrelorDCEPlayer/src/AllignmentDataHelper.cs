@@ -318,7 +318,7 @@ namespace Velrelor.DCE.Player
             return true;
         }
 
-        public static bool ShiftGForce(DateTime[] gForceStamps, DateTime videoStart, double totalEventMilliseconds, out DateTime[] calibratedForces)
+        public static bool ShiftGForce(DateTime[] gForceStamps, DateTime videoStart, double totalEventMilliseconds, out DateTime[] calibratedTimestamps)
         {
             var timeWidthMilliseconds = CalculateMsWidths(gForceStamps);
 
@@ -331,7 +331,7 @@ namespace Velrelor.DCE.Player
             }
 
             var numberOfDataPoints = (int)totalEventMilliseconds / timeWidthMilliseconds + additionalPoints;
-            calibratedForces = new DateTime[numberOfDataPoints];
+            calibratedTimestamps = new DateTime[numberOfDataPoints];
 
             if (numberOfDataPoints <= 1 || gForceStamps.Length == 0)
             {
@@ -370,7 +370,7 @@ namespace Velrelor.DCE.Player
                     }
                 }
 
-                calibratedForces[i] = currV;
+                calibratedTimestamps[i] = currV;
                 currT = currT.AddMilliseconds(timeWidthMilliseconds);
             }
 
@@ -379,19 +379,19 @@ namespace Velrelor.DCE.Player
                 return false;
             }
 
-            for (int i = 1; i < calibratedForces.Length; i++)
+            for (int i = 1; i < calibratedTimestamps.Length; i++)
             {
-                if (calibratedForces[i] == DateTime.MaxValue)
+                if (calibratedTimestamps[i] == DateTime.MaxValue)
                 {
-                    calibratedForces[i] = calibratedForces[i - 1].AddMilliseconds(timeWidthMilliseconds);
+                    calibratedTimestamps[i] = calibratedTimestamps[i - 1].AddMilliseconds(timeWidthMilliseconds);
                 }
             }
 
-            for (int i = calibratedForces.Length - 2; i >= 0; i--)
+            for (int i = calibratedTimestamps.Length - 2; i >= 0; i--)
             {
-                if (calibratedForces[i] == DateTime.MinValue)
+                if (calibratedTimestamps[i] == DateTime.MinValue)
                 {
-                    calibratedForces[i] = calibratedForces[i + 1].AddMilliseconds(-1 * timeWidthMilliseconds);
+                    calibratedTimestamps[i] = calibratedTimestamps[i + 1].AddMilliseconds(-1 * timeWidthMilliseconds);
                 }
             }
 

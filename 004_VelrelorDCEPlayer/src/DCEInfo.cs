@@ -120,8 +120,7 @@ namespace Velrelor.DCE.Player
             // This function uses the more accurate utc methods rather than the date time methods since frames
             // are assoicated with animation times and their corresponding utc times
 
-            var tempEventTriggerUtc = EventFile.GetUTCEventTime();
-            EventTriggerUtc = DateTime.SpecifyKind(tempEventTriggerUtc, DateTimeKind.Utc);
+            EventTriggerUtc = DateTime.SpecifyKind(EventFile.GetUTCEventTime(), DateTimeKind.Utc);
             TriggerHourOffsetCorrection = 0.0;
             var hasSingleCameraVideo = (EventFile.GetFormPayloadVersion("VFWE") >= 0);
             var hasRearFacingVideo = (EventFile.GetFormPayloadVersion("VRWE") >= 0);

@@ -490,7 +490,7 @@ namespace Velrelor.DCE.Player
                 // a bit of shifting with this frame computation versus actual value set in Position due to rounding
                 if (tsSeekPosition == TimeSpan.Zero)
                 {
-                    this.sl_videoSlider.Value = (double)0;
+                    this.sl_videoSlider.Value = 0;
                 }
             }
         }
@@ -510,7 +510,7 @@ namespace Velrelor.DCE.Player
                     {
                         // pause them all in preparation for next play
                         this._players.SetVideoPositionAbsolute(TimeSpan.Zero, false);
-                        this.sl_videoSlider.Value = (float)0;
+                        this.sl_videoSlider.Value = 0;
                     }
 
                     // Do this hack to get around the issue where video is not being displayed

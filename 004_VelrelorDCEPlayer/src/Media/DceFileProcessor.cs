@@ -94,7 +94,7 @@ namespace Velrelor.DCE.Player.Media
 				string evtcFormXml = eventFile.GetEvtCFormXml();
 				if (evtcFormXml != null)
 				{
-					var evtcreader = XmlReader.Create((TextReader)new StringReader(evtcFormXml));
+					var evtcreader = XmlReader.Create(new StringReader(evtcFormXml));
 					var deserializer = new XmlSerializer(typeof(Velrelor.DCE.Player.XML.EVTC.EvtcInfo));
 					dceInfo.EvtcData = (EvtcInfo)deserializer.Deserialize(evtcreader);
 				}
@@ -183,7 +183,7 @@ namespace Velrelor.DCE.Player.Media
 					string evteFormXml = eventFile.GetEvtEFormXml();
 					if (evteFormXml != null)
 					{
-						var evtereader = XmlReader.Create((TextReader)new StringReader(evteFormXml));
+						var evtereader = XmlReader.Create(new StringReader(evteFormXml));
 						var deserializer = new XmlSerializer(typeof(Velrelor.DCE.Player.XML.EVTE.DC4.EvteInfo));
 						var evteData = (Velrelor.DCE.Player.XML.EVTE.DC4.EvteInfo)deserializer.Deserialize(evtereader);
 						if (evteData != null && evteData.Event != null && evteData.Event.EventDateTimeLocal != DateTime.MinValue)
@@ -215,7 +215,7 @@ namespace Velrelor.DCE.Player.Media
 				if (gpsXml != null)
 				{
 					// try to read the event from the XML file
-					var gpsReader = XmlReader.Create((TextReader)new StringReader(gpsXml));
+					var gpsReader = XmlReader.Create(new StringReader(gpsXml));
 					if (dceInfo.IsDc3p())
 					{
 						var gpsSerializer = new XmlSerializer(typeof(Velrelor.DCE.Player.XML.GPS.DC3.GpsInfo));

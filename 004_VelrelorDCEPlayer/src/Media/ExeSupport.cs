@@ -18,8 +18,7 @@ namespace Velrelor.DCE.Player.Media
 		{
 			_appOptions = appOptions;
 			ProgramBaseName = programName;
-			string programPath = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "SupportFiles", programName);
-			ProgramPath = programPath;
+			ProgramPath = Path.Combine(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory), "SupportFiles", programName);
 			DefaultProgramTimeoutMs = 60000;
 
 			_programStderr = new StringBuilder(1024);

@@ -87,9 +87,9 @@ namespace Velrelor.DCE.Player.Media
             // Files older than version 302 are refused before any field is assigned.
             int fileVers = eventFile.GetFileVersion();
 
-            if (fileVers < 302)
+            if (fileVers < DCEInfo.MinimumDceVersion)
             {
-                throw new Exception(string.Format("DCE file version {0} is too old, this program requires versions {1} and later.", fileVers, 302));
+                throw new Exception(string.Format("DCE file version {0} is too old, this program requires versions {1} and later.", fileVers, DCEInfo.MinimumDceVersion));
             }
 
             _appOptions = appOptions;

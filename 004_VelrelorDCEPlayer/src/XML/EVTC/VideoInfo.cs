@@ -20,8 +20,7 @@ namespace Velrelor.DCE.Player.XML.EVTC
 
         public int FrameRateToFPS()
         {
-            int rv = this.FrameRate / FrameRateToFPSConversionFactor;
-            return rv;
+            return this.FrameRate / FrameRateToFPSConversionFactor;
         }
     }
 }
