@@ -10,7 +10,7 @@ namespace EvveVan
       {
          System.Security.Cryptography.HashAlgorithm hasher = null;
          System.IO.FileStream fs = null;
-         string md5Hash;
+         string hash;
          try
          {
             fs = new FileStream(filePath, FileMode.Open);
@@ -28,7 +28,7 @@ namespace EvveVan
                   break;
 
             }
-            md5Hash = MakeHashString(hasher.ComputeHash(fs));
+            hash = MakeHashString(hasher.ComputeHash(fs));
          }
          finally
          {
@@ -37,7 +37,7 @@ namespace EvveVan
                fs.Close();
             }
          }
-         return md5Hash;
+         return hash;
       }
       private static string MakeHashString(byte[] hash)
       {

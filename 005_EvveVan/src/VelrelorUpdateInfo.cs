@@ -216,7 +216,7 @@ namespace EvveVan
                 }
 
                 // Get all updates for this application
-                List<XElement> elementList = xmlRoot.Elements("update").Where(Element1 => Element1.Attribute("applicationID").Value == applicationID).ToList();
+                List<XElement> elementList = xmlRoot.Elements("update").Where(update => update.Attribute("applicationID").Value == applicationID).ToList();
 
                 // If there are no records, throw an exception
                 if (elementList.Count == 0)
@@ -231,7 +231,7 @@ namespace EvveVan
                 // Select the specific version if needed
                 if (string.IsNullOrEmpty(versionIn) == false)
                 {
-                    element = elementList.Where(Element1 => Element1.Element("latestVersion").Value == versionIn).FirstOrDefault();
+                    element = elementList.Where(update => update.Element("latestVersion").Value == versionIn).FirstOrDefault();
 
                     // Make sure a version was found
                     if (element == null)
